@@ -1,0 +1,17 @@
+using Torrimex.Obdatra.UICanvas;
+using Torrimex.Obdatra.UICanvas.Layer;
+
+namespace Torrimex.Obdatra.Applications.Radar
+{
+    public class SafeZoneSymbolSearch : ISearch
+    {
+        #region ISearch Members
+
+        public bool Match(IShape shape)
+        {
+            return shape is SafeZoneSymbol;
+        }
+
+        #endregion
+    }
+}
