@@ -385,7 +385,6 @@ namespace Torrimex.Obdatra.Applications.Radar
             }
         }
 
-        private delegate void DelegateUpdateTargetData(string key, string[] data);
         private void DirectUpdateTarget(string key, string[] data)
         {
             try
@@ -398,7 +397,6 @@ namespace Torrimex.Obdatra.Applications.Radar
             }
         }
 
-        private delegate void DelegateRemoveTargetData(string key);
         private void DirectRemoveTarget(string key)
         {
             try

@@ -19,23 +19,6 @@ using Torrimex.Toolkit.ExceptionManagement;
 
 namespace Torrimex.Obdatra.Applications.Radar
 {
-    /// <summary>
-    /// Event fired when the resolution changes
-    /// </summary>
-    public delegate void CanvasResolutionChangedDelegate(object sender, CanvasResolutionChangedEventArgs resolution);
-
-    /// <summary>
-    /// Event fired when the radar view has to be updated
-    /// </summary>
-    public delegate void RadarUpdateViewDelegate(object sender, EventArgs e);
-
-    public delegate void RadarCanvasOrientationChangedDelegate(object sender, EventArgs e);
-
-    public delegate void RadarCanvasPositionModeChangedDelegate(object sender, EventArgs e);
-
-    public delegate void RadarCanvasMotionChangedDelegate(object sender, EventArgs e);
-
-    public delegate void RadarCanvasReliableHeadingChangedDelegate(object sender, EventArgs e);
 
     /// <summary>
     /// Radar canvas updates its view with current ship's position, heading and radar settings.
