@@ -156,7 +156,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             if (settings == null)
                 return;
 
-            SourceEnum sourceRef = settings.VectorRef;
+            VectorRefEnum sourceRef = settings.VectorRef;
             OrientationEnum orientation = settings.Orientation;
             MotionEnum motion = settings.MotionMode;
             double vectorTime = (double)SharedModuleManager.RadarTargetHandler.VectorLength / 60;
@@ -288,7 +288,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                 Angle angle = bearing - _Canvas.Azimuth;
                 angle.To180();
                 string hddi = angle.InDeg.ToString("000") == "000" ? string.Empty : LT.Get((angle.InDeg < 0) ? "_abbrPort" : "_abbrStbd");
-                return string.Format(NauticalFormatProvider.Instance, " {0}: {1:ns.DistanceLarge.+u[0.00]} {2}{3}{4}", _CursorLabel, dist.InMeters, Math.Abs(angle.InDeg).ToString("000"), Constants.Conversion.DegreesSymbol, hddi);
+                return string.Format(NauticalFormatProvider.Instance, " {0}: {1:ns.DistanceLarge.+u[0.00]} {2}{3}{4}", _CursorLabel, dist.InMeters, Math.Abs(angle.InDeg).ToString("000"), Conversion.DegreesSymbol, hddi);
             }
             return string.Format(NauticalFormatProvider.Instance, " {0}: {1:ns.DistanceLarge.+u[0.00]} {2:ns.Bearing.Var+u[000]}", _CursorLabel, dist.InMeters, bearing.InDeg);
         }

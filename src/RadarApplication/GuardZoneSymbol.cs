@@ -48,7 +48,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             
         }
 
-        public GuardZoneSymbol(Canvas canvas, int number, GuardZoneEnum type)
+        public GuardZoneSymbol(Canvas canvas, int number, GuardZoneEnum type = GuardZoneEnum.Circular)
         {
             
             _GZ = new RadarGuardZone(number, 0.0, 0.0, 0.0, 0.0, false, 0);
@@ -641,7 +641,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                 if (_Selected)
                 {
                     g.Brush = g.GetSharedBrush((int)SharedBrushes.GuardZoneBorder);
-                    g.Pen = g.GetSharedPen((int)Pens.GuardZoneSelected);
+                    g.Pen = g.GetSharedPen((int)SharedPen.GuardZoneSelected);
                 }
                 else
                 {
@@ -649,8 +649,8 @@ namespace Torrimex.Obdatra.Applications.Radar
                               g.GetSharedBrush((int)SharedBrushes.Track_Targets__Selected_Heading_Marker_) :
                               g.GetSharedBrush((int)SharedBrushes.GPS_wind_vectors);
                     g.Pen = (Number == 0) ?
-                            g.GetSharedPen((int)Pens.GuardZoneUnSelected1) :
-                            g.GetSharedPen((int)Pens.GuardZoneUnSelected2);
+                            g.GetSharedPen((int)SharedPen.GuardZoneUnSelected1) :
+                            g.GetSharedPen((int)SharedPen.GuardZoneUnSelected2);
                 }
 
                 var rg = g as RadarGlobeContext;

@@ -20,7 +20,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
 		public void HideCPA()
 		{
-			IList targets = Canvas.GetLayer(RadarLayerEnum.Targets.ToString()).FindAll() ;
+			IList targets = Canvas.GetLayer(RadarLayerEnum.Target.ToString()).FindAll() ;
 
 			foreach( IShape shape in targets )
 			{
@@ -66,7 +66,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 		public override bool MouseDown(Object sender, System.Windows.Forms.MouseEventArgs ev, ref bool sticky)
 		{
 			sticky = false;			
-			Layer ly = Canvas.GetLayer( RadarLayerEnum.Targets.ToString() );
+			Layer ly = Canvas.GetLayer( RadarLayerEnum.Target.ToString() );
 			GlobePoint gp = CursorPosition();
 			TargetShapeSearch searcher = new TargetShapeSearch( Canvas.GetContext(), gp );
 

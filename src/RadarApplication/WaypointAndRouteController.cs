@@ -9,6 +9,7 @@ using Torrimex.Obdatra.ClientChannels;
 using Torrimex.Obdatra.Common.UI;
 
 using Torrimex.Obdatra.SharedLocalModules;
+using Torrimex.Obdatra.EventMediatorPublishableEvents;
 using Torrimex.Obdatra.UICanvas;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.GlobalEvent;

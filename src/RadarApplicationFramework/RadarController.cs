@@ -17,6 +17,7 @@ using Torrimex.Obdatra.Common.UnitConversion;
 using Torrimex.Obdatra.CommandQueue;
 using Torrimex.Obdatra.RadarCommands;
 using Torrimex.Obdatra.OfflineHandling;
+using ButtonState = Torrimex.Obdatra.Common.UI.ButtonState;
 
 namespace Torrimex.Obdatra.Applications.Radar
 {

@@ -11,7 +11,6 @@ using Torrimex.Obdatra.ClientChannels;
 using Torrimex.Obdatra.Common.UI.Flexi.UI.Legend;
 using Torrimex.Obdatra.EventMediatorPublishableEvents;
 using Torrimex.Obdatra.Geo;
-using Torrimex.Obdatra.Math;
 using Torrimex.Obdatra.PresentationParameters;
 using Torrimex.Obdatra.SharedLocalModules;
 using Torrimex.Obdatra.SharedModuleHandlerInterfaces.RadarServer.EventMediatorEvents;
@@ -20,6 +19,7 @@ using Torrimex.Obdatra.SharedModuleHandlerInterfaces;
 using Torrimex.Toolkit.ExceptionManagement;
 using Torrimex.Toolkit.LanguageTranslation;
 using Torrimex.Toolkit.SettingsLoader;
+using ButtonState = Torrimex.Obdatra.Common.UI.ButtonState;
 
 namespace Torrimex.Obdatra.Applications.Radar
 {

@@ -20,7 +20,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 			if(this.Canvas is RadarCanvas)
 			{
 				sticky = false;
-				VRMEBLListSymbol symbol = this.Canvas.GetLayer(SharedLocalModules.RadarLayerEnum.VRMEBLLayer.ToString()).FindFirst(new SharedLocalModules.SearchBySymbolType(typeof(VRMEBLListSymbol))) as VRMEBLListSymbol; 
+				VRMEBLListSymbol symbol = this.Canvas.GetLayer(RadarLayerEnum.EBLVRM.ToString()).FindFirst(new SharedLocalModules.SearchBySymbolType(typeof(VRMEBLListSymbol))) as VRMEBLListSymbol; 
 				if (symbol != null)
 				{
 					this.ClearPositionMarker ();

@@ -5,7 +5,7 @@ using Torrimex.Obdatra.EventMediatorPublishableEvents;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.SharedLocalModules;
 using Torrimex.Obdatra.UICanvas;
-using Torrimex.Obdatra.UICanvas.Layer;
+using static Torrimex.Obdatra.UICanvas.Layer;
 
 namespace Torrimex.Obdatra.Applications.Radar
 {

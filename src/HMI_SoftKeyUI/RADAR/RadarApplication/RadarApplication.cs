@@ -305,7 +305,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                     case Keys.Left:
                          if (_Canvas.ViewHandler.CurrentInteractionHandler is RadarFloatingEBLIH)
                             {
-                                VRMEBLListSymbol symbol = _Canvas.GetLayer(RadarLayerEnum.VRMEBLs.ToString()).FindFirst(new SearchBySymbolType(typeof(VRMEBLListSymbol))) as VRMEBLListSymbol;
+                                VRMEBLListSymbol symbol = _Canvas.GetLayer(RadarLayerEnum.EBLVRM.ToString()).FindFirst(new SearchBySymbolType(typeof(VRMEBLListSymbol))) as VRMEBLListSymbol;
                                 if (symbol != null)
                                 {
                                     symbol.CenterMove(MoveEnum.MOVE_LEFT);
@@ -319,7 +319,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                     case Keys.Right:
                             if (_Canvas.ViewHandler.CurrentInteractionHandler is RadarFloatingEBLIH)
                             {//Check for floating EBL repositoning move, 
-                                VRMEBLListSymbol symbol = _Canvas.GetLayer(RadarLayerEnum.VRMEBLs.ToString()).FindFirst(new SearchBySymbolType(typeof(VRMEBLListSymbol))) as VRMEBLListSymbol;
+                                VRMEBLListSymbol symbol = _Canvas.GetLayer(RadarLayerEnum.EBLVRM.ToString()).FindFirst(new SearchBySymbolType(typeof(VRMEBLListSymbol))) as VRMEBLListSymbol;
                                 if (symbol != null)
                                 {
                                     symbol.CenterMove(MoveEnum.MOVE_RIGHT);
@@ -333,7 +333,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                     case Keys.Up:
                             if (_Canvas.ViewHandler.CurrentInteractionHandler is RadarFloatingEBLIH)
                             {//Check for floating EBL repositoning move, 
-                                VRMEBLListSymbol symbol = _Canvas.GetLayer(RadarLayerEnum.VRMEBLs.ToString()).FindFirst(new SearchBySymbolType(typeof(VRMEBLListSymbol))) as VRMEBLListSymbol;
+                                VRMEBLListSymbol symbol = _Canvas.GetLayer(RadarLayerEnum.EBLVRM.ToString()).FindFirst(new SearchBySymbolType(typeof(VRMEBLListSymbol))) as VRMEBLListSymbol;
                                 if (symbol != null)
                                 {
                                     symbol.CenterMove(MoveEnum.MOVE_UP);
@@ -347,7 +347,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                     case Keys.Down:
                             if (_Canvas.ViewHandler.CurrentInteractionHandler is RadarFloatingEBLIH)
                             {//Check for floating EBL repositoning move, 
-                                VRMEBLListSymbol symbol = _Canvas.GetLayer(RadarLayerEnum.VRMEBLs.ToString()).FindFirst(new SearchBySymbolType(typeof(VRMEBLListSymbol))) as VRMEBLListSymbol;
+                                VRMEBLListSymbol symbol = _Canvas.GetLayer(RadarLayerEnum.EBLVRM.ToString()).FindFirst(new SearchBySymbolType(typeof(VRMEBLListSymbol))) as VRMEBLListSymbol;
                                 if (symbol != null)
                                 {
                                     symbol.CenterMove(MoveEnum.MOVE_DOWN);

@@ -1,5 +1,5 @@
 using Torrimex.Obdatra.UICanvas;
-using Torrimex.Obdatra.UICanvas.Layer;
+using static Torrimex.Obdatra.UICanvas.Layer;
 
 namespace Torrimex.Obdatra.Applications.Radar
 {

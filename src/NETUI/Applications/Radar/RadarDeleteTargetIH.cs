@@ -37,7 +37,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             sticky = false;
             GlobePoint pos = CursorPosition();
 
-            TargetSymbol target = Canvas.GetLayer(RadarLayerEnum.Targets.ToString()).FindFirst(Canvas.GetContext(), pos) as TargetSymbol;   
+            TargetSymbol target = Canvas.GetLayer(RadarLayerEnum.Target.ToString()).FindFirst(Canvas.GetContext(), pos) as TargetSymbol;   
             if (target != null)
             {
                 ClearPositionMarker();

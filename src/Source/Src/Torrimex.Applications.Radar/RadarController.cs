@@ -177,7 +177,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             if (button != null)
             {
                 int intValue = Convert.ToInt32(SharedModuleManager.RadarHandler.ZeroBearingOffset / 10);
-                string stringValue = intValue.ToString() + UnitConversion.Constants.Conversion.DegreesSymbol;
+                string stringValue = intValue.ToString() + Conversion.DegreesSymbol;
                 button.UpDownValue = stringValue;
                 button.AdditionalButtonText = stringValue;
                 button.DomainData = button.AdditionalButtonText;
@@ -431,7 +431,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                 this._gainMode = GainModeEnum.Manual; 
                 this._gain = e.NewValue;
 
-                byte sliderValue = UnitConversion.Constants.Conversion.PercentageToByte(this._gain);
+                byte sliderValue = Conversion.PercentageToByte(this._gain);
 
                 int millVolt = Math.Abs(SharedModuleManager.RadarHandler.GainValue - sliderValue);
                 if (millVolt >= 1)
@@ -442,7 +442,7 @@ namespace Torrimex.Obdatra.Applications.Radar
         void DoGainCancel(object sender, EventArgs e)
         {
             this._gain = _gainPreserve;
-            byte sliderValue = UnitConversion.Constants.Conversion.PercentageToByte(this._gain);
+            byte sliderValue = Conversion.PercentageToByte(this._gain);
             this._gainMode = this._gainModePreserve;
 
             SharedModuleManager.RadarHandler.SetGain((byte)this._gainMode, sliderValue);
@@ -458,7 +458,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
             button.AdditionalButtonText = string.Format("{0}{1}", button.SliderValue.ToString(), button.SliderSmallTickSuffix);
 
-            byte sliderValue = UnitConversion.Constants.Conversion.PercentageToByte(_gain);
+            byte sliderValue = Conversion.PercentageToByte(_gain);
 
             this._gainMode = this._gainModePreserve = GainModeEnum.Manual;
 
@@ -476,7 +476,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             btnSea.AdditionalButtonText = string.Format("{0}{1}", btnSea.SliderValue.ToString(), btnSea.SliderSmallTickSuffix);
 
 
-            byte val = UnitConversion.Constants.Conversion.PercentageToByte(_seaClutter);
+            byte val = Conversion.PercentageToByte(_seaClutter);
 
             this._seaMode = SeaModeEnum.Manual;
             this._seaModePreserve = ((SeaModeEnum)this._seaMode);
@@ -492,7 +492,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                 return;
 
             ftcButton.AdditionalButtonText = string.Format("{0}{1}", ftcButton.SliderValue.ToString(), ftcButton.SliderSmallTickSuffix);
-            byte val = UnitConversion.Constants.Conversion.PercentageToByte(_FTCLevel);
+            byte val = Conversion.PercentageToByte(_FTCLevel);
 
             SharedModuleManager.RadarHandler.STCRainValue = val;
         }
@@ -503,7 +503,7 @@ namespace Torrimex.Obdatra.Applications.Radar
           
             ((MultiButton)sender).AdditionalButtonText = string.Format("{0}{1}", e.EventTemplate.SliderValue.ToString(), e.EventTemplate.SliderSmallTickSuffix);
 
-            byte sliderValue = UnitConversion.Constants.Conversion.PercentageToByte(_gain);
+            byte sliderValue = Conversion.PercentageToByte(_gain);
 
             this._gainMode = this._gainModePreserve = GainModeEnum.Manual;
 
@@ -543,7 +543,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             {
                 this._seaMode = SeaModeEnum.Manual;
                 _seaClutter = e.NewValue;
-                byte val = UnitConversion.Constants.Conversion.PercentageToByte(_seaClutter);
+                byte val = Conversion.PercentageToByte(_seaClutter);
 
                 SharedModuleManager.RadarHandler.SetSea((byte)this._seaMode, val);
             }
@@ -552,7 +552,7 @@ namespace Torrimex.Obdatra.Applications.Radar
         void DoSeaClutterCancel(object sender, EventArgs e)
         {
             _seaClutter = _seaClutterPreserve;
-            byte sliderValue = UnitConversion.Constants.Conversion.PercentageToByte(_seaClutter);
+            byte sliderValue = Conversion.PercentageToByte(_seaClutter);
             this._seaMode = this._seaModePreserve;
 
             SharedModuleManager.RadarHandler.SetSea((byte)this._seaMode, sliderValue);
@@ -563,7 +563,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             _seaClutterPreserve = _seaClutter;
 
             ((MultiButton)sender).AdditionalButtonText = string.Format("{0}{1}", e.EventTemplate.SliderValue.ToString(), e.EventTemplate.SliderSmallTickSuffix);
-            byte sliderValue = UnitConversion.Constants.Conversion.PercentageToByte(_seaClutter);
+            byte sliderValue = Conversion.PercentageToByte(_seaClutter);
 
             this._seaMode = SeaModeEnum.Manual;
             this._seaModePreserve = this._seaMode;
@@ -579,7 +579,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             {
                 _FTCLevel = e.NewValue;
 
-                byte val = UnitConversion.Constants.Conversion.PercentageToByte(_FTCLevel);
+                byte val = Conversion.PercentageToByte(_FTCLevel);
 
                 int millVolt = Math.Abs(SharedModuleManager.RadarHandler.STCRainValue - val);
                 if (millVolt > 1)
@@ -590,7 +590,7 @@ namespace Torrimex.Obdatra.Applications.Radar
         void DoFTCLevelCancel(object sender, EventArgs e)
         {
             this._FTCLevel = this._FTCLevelPreserve;
-            byte val = UnitConversion.Constants.Conversion.PercentageToByte(_FTCLevel);
+            byte val = Conversion.PercentageToByte(_FTCLevel);
             
             SharedModuleManager.RadarHandler.STCRainValue = val;
         }
@@ -599,7 +599,7 @@ namespace Torrimex.Obdatra.Applications.Radar
         {
             this._FTCLevelPreserve = this._FTCLevel;
             ((MultiButton)sender).AdditionalButtonText = e.EventTemplate.SliderValue.ToString() + e.EventTemplate.SliderSmallTickSuffix;
-            byte val = UnitConversion.Constants.Conversion.PercentageToByte(_FTCLevel);
+            byte val = Conversion.PercentageToByte(_FTCLevel);
 
             SharedModuleManager.RadarHandler.STCRainValue = val;
         }

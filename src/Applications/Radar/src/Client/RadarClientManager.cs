@@ -13,7 +13,6 @@ using Torrimex.Obdatra.EventMediatorInterface;
 using Torrimex.Obdatra.EventMediatorPublishableEvents;
 using Torrimex.Obdatra.EventMediatorPublishableEvents.SharedData;
 using Torrimex.Obdatra.Common.UnitConversion;
-using Torrimex.Obdatra.Applications.Route.OwnShip;
 
 namespace Torrimex.Obdatra.Applications.Radar
 {
@@ -298,7 +297,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
         public void HideTargetdetails()
         {
-            Layer layer = this._Canvas.GetLayer(RadarLayerEnum.Targets.ToString());
+            Layer layer = this._Canvas.GetLayer(RadarLayerEnum.Target.ToString());
             if (layer != null)
             {
                 lock (layer)
@@ -340,7 +339,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             set
             {
                 ((ISharedTargetUISettings)this._Settings).ShowTargetHistory = value;
-				this.LayerEnable(RadarLayerEnum.TargetTrails.ToString("G"), value);
+				this.LayerEnable(RadarLayerEnum.History.ToString("G"), value);
             }
         }
 

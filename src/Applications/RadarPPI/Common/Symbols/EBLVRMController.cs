@@ -2,6 +2,7 @@ using System;
 
 using Torrimex.Obdatra.SharedLocalModules;
 using Torrimex.Obdatra.Geo;
+using Torrimex.Obdatra.UICanvas;
 using Torrimex.Toolkit.ExceptionManagement;
 using Torrimex.Toolkit.DisposableBase;
 

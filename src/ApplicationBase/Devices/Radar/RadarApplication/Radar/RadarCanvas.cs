@@ -16,6 +16,7 @@ using Torrimex.Obdatra.Applications.Common;
 using Torrimex.Obdatra.EventMediatorPublishableEvents;
 using Torrimex.Obdatra.SetupProperties;
 using Torrimex.Toolkit.ExceptionManagement;
+using ButtonState = Torrimex.Obdatra.Common.UI.ButtonState;
 
 namespace Torrimex.Obdatra.Applications.Radar
 {
@@ -727,7 +728,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
         public void DisableDetailsOnTargetsShapes(Predicate<TargetSymbol> match)
         {
-            IList list = this.GetLayer(RadarLayerEnum.Targets.ToString()).FindAll();
+            IList list = this.GetLayer(RadarLayerEnum.Target.ToString()).FindAll();
 
             foreach (IShape shape in list)
             {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Torrimex.Obdatra.UICanvas;
-using Torrimex.Obdatra.UICanvas.Layer;
+using static Torrimex.Obdatra.UICanvas.Layer;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.SharedLocalModules;
 using Torrimex.Obdatra.Applications.Common;

@@ -7,7 +7,7 @@ using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.SharedLocalModules;
 using Torrimex.Obdatra.UICanvas;
 using Torrimex.Obdatra.UICanvas.InteractionHandlers;
-using Torrimex.Obdatra.UICanvas.Layer;
+using static Torrimex.Obdatra.UICanvas.Layer;
 using Torrimex.Toolkit.ExceptionManagement;
 
 namespace Torrimex.Obdatra.Applications.Radar
@@ -314,7 +314,7 @@ namespace Torrimex.Obdatra.Applications.Radar
         /// <returns>System.Boolean</returns>
         public override bool MouseDown(object sender, MouseEventArgs ev, ref bool sticky)
         {
-            GuardZoneListSymbol symbol = Canvas.GetLayer(RadarLayerEnum.GuardZone.ToString()).FindFirst(Canvas.GetContext(), CursorPosition()) as GuardZoneListSymbol;
+            GuardZoneListSymbol symbol = Canvas.GetLayer(RadarLayerEnum.GuardZones.ToString()).FindFirst(Canvas.GetContext(), CursorPosition()) as GuardZoneListSymbol;
             if (symbol != null)
             {
                 sticky = CursorManager.Instance.MissingFeature(CursorFeature.DragLock);
@@ -348,7 +348,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                 if (_Intersected)
                 {
                     GlobePoint position = CursorPosition();
-                    GuardZoneListSymbol list = Canvas.GetLayer(RadarLayerEnum.GuardZone.ToString()).FindFirst(Canvas.GetContext(), position) as GuardZoneListSymbol;
+                    GuardZoneListSymbol list = Canvas.GetLayer(RadarLayerEnum.GuardZones.ToString()).FindFirst(Canvas.GetContext(), position) as GuardZoneListSymbol;
                     if (list != null)
                     {
                         RadarGuardZone primaryGZ = list.GetGuardZone(0);
