@@ -95,11 +95,11 @@ namespace Torrimex.Obdatra.EventMediatorPublishableEvents
     public enum MotionEnum
     {
         RelativeMotion = 0,
-        Relative = 0, // shown
         Sea = 0,
         Sea_Stabilised = 0,
+        Relative = 0, // shown (the name Mono gives for 0 is the fourth declared)
         TrueMotion = 1,
-        True = 1, // shown
+        True = 1, // shown (the second declared of 1)
         Absolute = 1,
         True_Stabilised = 1
     }

@@ -29,6 +29,7 @@ namespace Torrimex.Obdatra.Applications.Radar
         [DisposableAttribute] CommonSymbolsController _CommonSymbolsController;
         [DisposableAttribute] EBLVRMController _EBLVRMController;
         [DisposableAttribute] WaypointAndRouteController _WRDController;
+        [DisposableAttribute] DebugSymbolsController _DController;
         IRadarSettings _Settings;
         RadarCanvas _Canvas;
         RadarController _Controller;
@@ -156,6 +157,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             this._WRDController = new WaypointAndRouteController(this._Canvas);
             this._EBLVRMController = new EBLVRMController(this._Canvas);
             this._GZController = new GZController(this._Canvas);
+            this._DController = new DebugSymbolsController(this._Canvas);
 
             _Settings = _Canvas;
             Subscribe();

@@ -1,0 +1,95 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Torrimex.Obdatra.Applications.Radar;
+using Torrimex.Obdatra.Common.UI;
+using Torrimex.Obdatra.RadarHost;
+using Torrimex.Obdatra.UICanvas;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Radar.Tests
+{
+    /// <summary>The window that the host builds, used as a user uses it: menu buttons, keys and the mouse.</summary>
+    internal sealed class RadarWindow : IDisposable
+    {
+        public RadarWindow()
+        {
+            Window = Program.BuildWindow();
+            Window.Show();
+            Pump();
+        }
+
+        public Program.HostWindow Window { get; }
+
+        public RadarPaneForm Pane
+        {
+            get { return (RadarPaneForm)Window.Pane; }
+        }
+
+        public RadarCanvas Canvas
+        {
+            get { return Pane._Canvas; }
+        }
+
+        public SoftKeyMenu Menu
+        {
+            get { return Pane.ApplicationMenu; }
+        }
+
+        public MultiButton Button(string panel, string name)
+        {
+            return Menu.GetButton(panel, name);
+        }
+
+        public void Click(string panel, string name)
+        {
+            Button(panel, name).PerformClick();
+            Pump();
+        }
+
+        public void Choose(string panel, string name, string value)
+        {
+            Button(panel, name).ChooseValue(value);
+            Pump();
+        }
+
+        public void Key(Keys key)
+        {
+            Window.HandleKey(key);
+            Pump();
+        }
+
+        public void Transmit()
+        {
+            Choose("MainPanel", "btnRadarOnOff", "Transmit");
+        }
+
+        public string StatusPanel(int index)
+        {
+            return Pane.infoStatusBar1.Panels[index].Text;
+        }
+
+        public T Shape<T>(string layer) where T : class, IShape
+        {
+            return Canvas.GetLayer(layer).FindAll().OfType<T>().FirstOrDefault();
+        }
+
+        /// <summary>Lets the window work for a while, long enough for the status bar's update timer.</summary>
+        public static void Pump()
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < 600)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
+        public void Dispose()
+        {
+            Window.Dispose();
+            Pump();
+        }
+    }
+}

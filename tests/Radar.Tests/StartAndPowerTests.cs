@@ -1,0 +1,86 @@
+using System.Windows.Forms;
+using Torrimex.Obdatra.Applications.Radar;
+using Torrimex.Obdatra.Common.UI;
+using Torrimex.Obdatra.EventMediatorPublishableEvents;
+using Torrimex.Obdatra.SharedLocalModules;
+using Xunit;
+using ButtonState = Torrimex.Obdatra.Common.UI.ButtonState;
+
+namespace Radar.Tests
+{
+    public class StartAndPowerTests
+    {
+        [Fact]
+        public void StartShowsTheCanvasTheStatusBarAndTheMainMenu()
+        {
+            using (var radar = new RadarWindow())
+            {
+                radar.Choose("MainPanel", "btnRadarOnOff", "StandBy");
+
+                Assert.NotNull(radar.Shape<CenterSymbol>("Common"));
+                Assert.True(radar.Shape<HeadingSymbol>("Common").On);
+                Assert.True(radar.Shape<RingsSymbol>("Common").On);
+                Assert.True(radar.Shape<NorthIndicatorSymbol>("Common").On);
+                Assert.Equal("MainPanel", radar.Menu.CurrentPanelName);
+                Assert.StartsWith("Range", radar.StatusPanel(0));
+                Assert.Contains("StandBy", radar.StatusPanel(4));
+            }
+        }
+
+        [Fact]
+        public void RadarPowerSwitchesStandByTransmitAndOffAfterConfirmation()
+        {
+            using (var radar = new RadarWindow())
+            {
+                RadarHandler handler = SharedModuleManager.RadarHandler;
+                MultiButton adjust = radar.Button("MainPanel", "btnGoToAdjustRadarPanel");
+
+                radar.Transmit();
+                Assert.Equal(RadarStatusEnum.Transmit, handler.Status);
+                Assert.Equal(ButtonState.Normal, adjust.State);
+                Assert.Contains("Transmit", radar.StatusPanel(4));
+
+                radar.Choose("MainPanel", "btnRadarOnOff", "StandBy");
+                Assert.Equal(RadarStatusEnum.StandBy, handler.Status);
+                Assert.Equal(ButtonState.Disabled, adjust.State);
+
+                radar.Choose("MainPanel", "btnRadarOnOff", "Off");
+                ((NavMessageDialog)radar.Pane.TopDialog).PressCancel();
+                RadarWindow.Pump();
+                Assert.Equal(RadarStatusEnum.StandBy, handler.Status);
+
+                radar.Choose("MainPanel", "btnRadarOnOff", "Off");
+                ((NavMessageDialog)radar.Pane.TopDialog).PressOK();
+                RadarWindow.Pump();
+                Assert.Equal(RadarStatusEnum.Off, handler.Status);
+                Assert.False(radar.Pane.HasOpenDialogs);
+            }
+        }
+
+        [Fact]
+        public void PlusAndMinusStepTheRangeAndTheRingsAndStatusBarFollow()
+        {
+            using (var radar = new RadarWindow())
+            {
+                radar.Transmit();
+                RadarHandler handler = SharedModuleManager.RadarHandler;
+                double before = handler.Range;
+                string rangeText = radar.StatusPanel(0);
+                string ringsText = radar.StatusPanel(1);
+                double resolution = radar.Canvas.Resolution;
+
+                radar.Key(Keys.Add);
+
+                Assert.True(handler.Range < before);
+                Assert.Equal(handler.Range, radar.Canvas.Range);
+                Assert.True(radar.Canvas.Resolution > resolution);
+                Assert.NotEqual(rangeText, radar.StatusPanel(0));
+                Assert.NotEqual(ringsText, radar.StatusPanel(1));
+
+                radar.Key(Keys.Subtract);
+                Assert.Equal(before, handler.Range);
+                Assert.Equal(rangeText, radar.StatusPanel(0));
+            }
+        }
+    }
+}
