@@ -1,8 +1,11 @@
 using System;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Torrimex.Obdatra.Applications.Radar;
 using Torrimex.Obdatra.Common.UI;
+using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.RadarHost;
 using Torrimex.Obdatra.UICanvas;
 
@@ -63,6 +66,33 @@ namespace Radar.Tests
         public void Transmit()
         {
             Choose("MainPanel", "btnRadarOnOff", "Transmit");
+        }
+
+        /// <summary>The mouse button goes down at a pixel of the canvas, moves to another and comes up there.</summary>
+        public void Drag(Point from, Point to)
+        {
+            Mouse("OnMouseDown", from);
+            Mouse("OnMouseMove", to);
+            Mouse("OnMouseUp", to);
+            Pump();
+        }
+
+        /// <summary>A click on the canvas at a pixel.</summary>
+        public void ClickAt(Point at)
+        {
+            Drag(at, at);
+        }
+
+        /// <summary>A click on the canvas where it shows a position.</summary>
+        public void ClickAt(GlobePoint position)
+        {
+            ClickAt(Canvas.GetContext().ToDev(position));
+        }
+
+        private void Mouse(string handler, Point at)
+        {
+            typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(Canvas, new object[] { new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0) });
         }
 
         public string StatusPanel(int index)
