@@ -536,7 +536,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             MultiButton btn = _pane.ApplicationMenu.GetButton("MARPAOptionsPanel", "btnSafeDistance");
             if (btn != null)
             {
-                btn.SliderValue = radius;
+                ChangeSafeZoneValues(radius);
                 string str = String.Format(NauticalFormatProvider.Instance, "{0:ns.DistanceLarge.+u[#0.##]}", radius);
                 btn.UpDownValue = str;
                 btn.SetValue(str);

@@ -13,7 +13,8 @@ namespace Torrimex.Obdatra.SharedLocalModules
     /// Stands in for the radar server's target tracker. A target acquired at a position is a fixed echo
     /// there; its range, bearing, relative motion, CPA and TCPA follow from own ship's position and
     /// ground vector. Each target is published with UpdateTargetEventArgs and shown as a TargetSymbol
-    /// on the target layer of the canvases attached; a deleted one is published with DeleteTargetEventArgs.
+    /// on the target layer of the canvases attached, with its past positions (a TargetHistorySymbol) on
+    /// their history layer; a deleted one is published with DeleteTargetEventArgs.
     /// </summary>
     public class RadarTargetHandler
     {
@@ -25,6 +26,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         /// <summary>The names the application gives its target layer.</summary>
         private static readonly string[] TargetLayerNames = { "Target", "Targets" };
+        private const string HistoryLayerName = "History";
 
         private readonly VoyageHandler _voyage;
         private readonly Dictionary<string, Target> _targets = new Dictionary<string, Target>();
@@ -103,19 +105,15 @@ namespace Torrimex.Obdatra.SharedLocalModules
         /// <summary>The time the targets' past positions are kept, in seconds.</summary>
         public int HistoryLength { get; set; }
 
-        /// <summary>Starts tracking the echo at the position.</summary>
-        public void AcquireTarget(GlobePoint position)
+        /// <summary>Starts tracking the echo at the position, as a target of the type.</summary>
+        public void AcquireTarget(GlobePoint position, TargetTypeEnum type = TargetTypeEnum.Normal)
         {
             int id = ++_lastID;
-            Target target = Track(id, TargetTypeEnum.Normal, position);
+            Target target = Track(id, type, position);
             _targets[Key(id)] = target;
             foreach (Canvas canvas in _canvases)
             {
-                Layer layer = TargetLayer(canvas);
-                if (layer != null)
-                {
-                    layer.Add(new TargetSymbol(canvas, target));
-                }
+                Show(canvas, target);
             }
             EventMediatorFacade.Publish(new UpdateTargetEventArgs(target.ToBytes()));
             Redraw();
@@ -129,12 +127,8 @@ namespace Torrimex.Obdatra.SharedLocalModules
             }
             foreach (Canvas canvas in _canvases)
             {
-                Layer layer = TargetLayer(canvas);
-                IShape symbol = layer != null ? layer.FindFirst(new SearchBySymbolIdentity(Key(id), typeof(TargetSymbol))) : null;
-                if (symbol != null)
-                {
-                    layer.Remove(symbol);
-                }
+                Remove(TargetLayer(canvas), Key(id), typeof(TargetSymbol));
+                Remove(canvas.GetLayer(HistoryLayerName), Key(id), typeof(TargetHistorySymbol));
             }
             EventMediatorFacade.Publish(new DeleteTargetEventArgs(id));
             Redraw();
@@ -162,13 +156,34 @@ namespace Torrimex.Obdatra.SharedLocalModules
                 return;
             }
             _canvases.Add(canvas);
+            foreach (Target target in _targets.Values)
+            {
+                Show(canvas, target);
+            }
+        }
+
+        /// <summary>Puts the target's symbol on the canvas's target layer and its past positions on its history layer.</summary>
+        private static void Show(Canvas canvas, Target target)
+        {
             Layer layer = TargetLayer(canvas);
             if (layer != null)
             {
-                foreach (Target target in _targets.Values)
+                var symbol = new TargetSymbol(canvas, target);
+                layer.Add(symbol);
+                Layer history = canvas.GetLayer(HistoryLayerName);
+                if (history != null)
                 {
-                    layer.Add(new TargetSymbol(canvas, target));
+                    history.Add(new TargetHistorySymbol(symbol));
                 }
+            }
+        }
+
+        private static void Remove(Layer layer, string id, Type type)
+        {
+            IShape symbol = layer != null ? layer.FindFirst(new SearchBySymbolIdentity(id, type)) : null;
+            if (symbol != null)
+            {
+                layer.Remove(symbol);
             }
         }
 

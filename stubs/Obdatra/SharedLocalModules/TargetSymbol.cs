@@ -11,13 +11,14 @@ using Torrimex.Obdatra.UICanvas;
 namespace Torrimex.Obdatra.SharedLocalModules
 {
     /// <summary>
-    /// A tracked target on the canvas: a circle with its number and its vector (true or relative as
-    /// the canvas's settings say, as long as the tracker's vector length), red when dangerous; on
-    /// demand its CPA (the relative track to the closest point) and its data box.
+    /// A tracked target on the canvas: a circle (crossed for a storm centre) with its number and its vector
+    /// (true or relative as the canvas's settings say, as long as the tracker's vector length), red when
+    /// dangerous; on demand its CPA (the relative track to the closest point) and its data box.
     /// </summary>
     public class TargetSymbol : IShape, ISymbolSelect
     {
         private const int Radius = 8;
+        private static readonly Font LabelFont = new Font(FontFamily.GenericSansSerif, 8f);
         private static readonly Pen TrackedPen = new Pen(Color.LimeGreen, 2f);
         private static readonly Pen SelectedPen = new Pen(Color.Yellow, 2f);
         private static readonly Pen DangerousPen = new Pen(Color.Red, 2f);
@@ -72,6 +73,18 @@ namespace Torrimex.Obdatra.SharedLocalModules
             return g.InCircle(Target.Position, Radius + 2, g.ToDev(p));
         }
 
+        /// <summary>The motion the target's vector and history show: relative or true as the canvas's settings say.</summary>
+        public Vector Motion
+        {
+            get
+            {
+                TargetStruct s = Target.TargetStruct;
+                var settings = _canvas as IRadarSettings;
+                bool relative = settings != null && Target.IsRelative(settings.MotionMode, settings.VectorRef);
+                return new Vector(Angle.Deg(relative ? s.RelativeCourse : s.Course), Speed.Knots(relative ? s.RelativeSpeed : s.Speed));
+            }
+        }
+
         /// <summary>A tracked target stays where its echo is.</summary>
         public void Move(GlobePoint pos)
         {
@@ -92,17 +105,21 @@ namespace Torrimex.Obdatra.SharedLocalModules
                 g.Brush = null;
                 g.Font = g.Font ?? SystemFonts.DefaultFont;
                 g.DrawCircle(position, Radius);
-
-                var settings = _canvas as IRadarSettings;
-                bool relative = settings != null && Target.IsRelative(settings.MotionMode, settings.VectorRef);
-                double speed = relative ? s.RelativeSpeed : s.Speed;
-                double seconds = SharedModuleManager.RadarTargetHandler.VectorLength;
-                if (speed > 0 && seconds > 0)
+                if (s.Type == TargetTypeEnum.StormCentre)
                 {
-                    g.DrawLine(position, Angle.Deg(relative ? s.RelativeCourse : s.Course), Distance.NM(speed * seconds / 3600.0));
+                    g.DrawCross(position, Radius, false);
                 }
 
-                g.DrawText(position, Label, 1, -1);
+                Vector motion = Motion;
+                double seconds = SharedModuleManager.RadarTargetHandler.VectorLength;
+                if (motion.Speed.InKnots > 0 && seconds > 0)
+                {
+                    g.DrawLine(position, motion.Course, Distance.NM(motion.Speed.InKnots * seconds / 3600.0));
+                }
+
+                g.Font = LabelFont;
+                Point p = g.ToDev(position);
+                g.DrawText(g.ToGlobe(new Point(p.X + Radius, p.Y - Radius)), Label, 1, -1);
 
                 if (ShowCPA && s.TCPA >= 0)
                 {
@@ -126,6 +143,69 @@ namespace Torrimex.Obdatra.SharedLocalModules
             if (ShowDetails)
             {
                 _details.Draw(g);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The past positions of a target, true or relative as its vector: five dots over the tracker's history length
+    /// (a target that stays put has them all where it is).
+    /// </summary>
+    public class TargetHistorySymbol : IShape
+    {
+        private const int Dots = 5;
+        private readonly TargetSymbol _target;
+
+        public TargetHistorySymbol(TargetSymbol target)
+        {
+            _target = target;
+        }
+
+        /// <summary>The tracker's number of the target.</summary>
+        public int ID
+        {
+            get { return _target.ID; }
+        }
+
+        public string Label
+        {
+            get { return _target.Label; }
+            set { }
+        }
+
+        public bool Contains(IGlobeContext g, GlobePoint p)
+        {
+            return false;
+        }
+
+        public void Move(GlobePoint pos)
+        {
+        }
+
+        public void OnRemove()
+        {
+        }
+
+        public void Draw(IGlobeContext g)
+        {
+            Vector motion = _target.Motion;
+            double seconds = SharedModuleManager.RadarTargetHandler.HistoryLength;
+            IGlobeCalc calc = GlobeCalc.Instance(Curve.Rhumb);
+            Angle back = Angle.Deg(motion.Course.InDeg + 180.0);
+            IGraphicsSettings saved = g.Save();
+            try
+            {
+                g.Pen = null;
+                g.Brush = Brushes.LimeGreen;
+                for (int n = 1; n <= Dots; n++)
+                {
+                    double travelled = motion.Speed.InKnots * seconds * n / Dots / 3600.0;
+                    g.DrawCircle(calc.Travel(_target.Target.Position, back, Distance.NM(travelled)), 2);
+                }
+            }
+            finally
+            {
+                g.Restore(saved);
             }
         }
     }

@@ -38,7 +38,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                 return true;
             }
 
-            SharedModuleManager.RadarTargetHandler.AcquireTarget(pt);
+            SharedModuleManager.RadarTargetHandler.AcquireTarget(pt, _Type);
 
             return true;
         }

@@ -1690,6 +1690,12 @@ namespace Torrimex.Obdatra.Applications.Radar
         {
             Layer layer = GetLayer(RadarLayerEnum.RadarPositionMarker.ToString());
 
+            if (layer == null)
+            {
+                layer = new Layer(RadarLayerEnum.RadarPositionMarker.ToString());
+                Add(layer);
+            }
+
             if (layer != null)
             {
                 GlobePoint globePoint = CursorPosition();
