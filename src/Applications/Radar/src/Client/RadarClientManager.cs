@@ -174,7 +174,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             bool hasReliableHeading = SharedModuleManager.VoyageHandler.HasReliableHeading();
 
             _CommonSymbolsController.BearingCircleVisible(hasReliableHeading);
-            _CommonSymbolsController.NorthVisible(hasReliableHeading);
+            _CommonSymbolsController.NorthVisible(hasReliableHeading && _Settings.NorthIndicatorOn);
         }
 
         void _Canvas_CanvasPositionModeChangedEvent(object sender, EventArgs e)
