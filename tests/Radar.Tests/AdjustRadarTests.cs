@@ -12,8 +12,22 @@ using ButtonState = Torrimex.Obdatra.Common.UI.ButtonState;
 namespace Radar.Tests
 {
     /// <summary>Adjust radar (gain, sea clutter, rain) and installation (bearing alignment, range offset, factory defaults).</summary>
-    public class AdjustRadarTests
+    public class AdjustRadarTests : IDisposable
     {
+        private readonly TextWriter _stderr = Console.Error;
+        private readonly StringWriter _published = new StringWriter();
+
+        /// <summary>What the application publishes (ExceptionManager writes to standard error) is kept for the test to see.</summary>
+        public AdjustRadarTests()
+        {
+            Console.SetError(_published);
+        }
+
+        public void Dispose()
+        {
+            Console.SetError(_stderr);
+        }
+
         private const string Adjust = "AdjustRadarPanel";
         private const string Installation = "InstallationPanel";
 
@@ -46,8 +60,6 @@ namespace Radar.Tests
         [Fact]
         public void GainSeaAndRainAreAdjustedFromTheMenu()
         {
-            var errors = new StringWriter();
-            Console.SetError(errors);
             using (RadarWindow radar = OpenAdjustPanel())
             {
                 MultiButton gain = radar.Button(Adjust, "btnGain");
@@ -80,7 +92,7 @@ namespace Radar.Tests
                 Assert.Equal("30%", rain.AdditionalButtonText);
                 Assert.False(radar.Menu.HasSubpanel);
             }
-            Assert.Equal(string.Empty, errors.ToString());
+            Assert.Equal(string.Empty, _published.ToString());
         }
 
         [Fact]
@@ -124,6 +136,7 @@ namespace Radar.Tests
                 radar.Click(Installation, "btnBack");
                 Assert.Equal(Adjust, radar.Menu.CurrentPanelName);
             }
+            Assert.Equal(string.Empty, _published.ToString());
         }
 
         [Theory]

@@ -10,8 +10,22 @@ using ButtonState = Torrimex.Obdatra.Common.UI.ButtonState;
 namespace Radar.Tests
 {
     /// <summary>Presentation (target expansion, trails, interference rejection, palette) and range and bearing (rings, EBL reference, heading marker, north indicator).</summary>
-    public class PresentationRangeBearingTests
+    public class PresentationRangeBearingTests : IDisposable
     {
+        private readonly TextWriter _stderr = Console.Error;
+        private readonly StringWriter _published = new StringWriter();
+
+        /// <summary>What the application publishes (ExceptionManager writes to standard error) is kept for the test to see.</summary>
+        public PresentationRangeBearingTests()
+        {
+            Console.SetError(_published);
+        }
+
+        public void Dispose()
+        {
+            Console.SetError(_stderr);
+        }
+
         private const string Presentation = "PresentationPanel";
         private const string RangeBearing = "RangeBearingPanel";
 
@@ -32,8 +46,6 @@ namespace Radar.Tests
         [Fact]
         public void PresentationSetsTheRadarsExpansionAndRejectionAndTheCanvasTrailsAndPalette()
         {
-            var errors = new StringWriter();
-            Console.SetError(errors);
             using (RadarWindow radar = Open("btnGoToPresentationPanel"))
             {
                 MultiButton clear = radar.Button(Presentation, "btnClearTrails");
@@ -63,14 +75,12 @@ namespace Radar.Tests
                 Assert.Equal(RadarPaletteEnum.Red, radar.Canvas.SpokePalette);
                 Assert.Equal("Red", radar.Button(Presentation, "btnPalette").AdditionalButtonText);
             }
-            Assert.Equal(string.Empty, errors.ToString());
+            Assert.Equal(string.Empty, _published.ToString());
         }
 
         [Fact]
         public void RangeAndBearingSwitchRingsNorthIndicatorHeadingLineAndEBLReference()
         {
-            var errors = new StringWriter();
-            Console.SetError(errors);
             using (RadarWindow radar = Open("btnGoToRangeBearingPanel"))
             {
                 string interval = radar.StatusPanel(1);
@@ -107,7 +117,7 @@ namespace Radar.Tests
                 Assert.Equal("045.0°", ebl.AdditionalButtonText);
                 radar.Choose("VRMEBL1Panel", "btnVRMEBL1", "Off");
             }
-            Assert.Equal(string.Empty, errors.ToString());
+            Assert.Equal(string.Empty, _published.ToString());
         }
 
         [Theory]
