@@ -341,7 +341,7 @@ namespace Torrimex.Obdatra.Applications.Radar
     private void DoStartGZSensitivity(object sender, EventArgs e)
     {
       StartSlider();
-      InitSlider((MultiButton)sender, 0.0f);
+      InitSlider((MultiButton)sender, _sensitivity);
     }
 
     private void DoGuardZoneSensitivityCancel(object sender, EventArgs e)
