@@ -47,6 +47,9 @@ namespace Radar.Tests
         [Fact]
         public void GuardZonesWorkFromTheMenuAndTheCanvas()
         {
+            var published = new System.IO.StringWriter();
+            System.IO.TextWriter stderr = Console.Error;
+            Console.SetError(published);
             using (RadarWindow radar = OpenGuardZones())
             {
                 RadarHandler handler = SharedModuleManager.RadarHandler;
@@ -109,6 +112,60 @@ namespace Radar.Tests
                 Assert.InRange((handler.GZ2RangeStart + handler.GZ2RangeEnd) / 2.0, 1822, 1882);
                 Assert.True(zones.GetGuardZone(1).On);
                 Assert.Equal(Setup1, radar.Menu.CurrentPanelName);
+            }
+            Console.SetError(stderr);
+            Assert.Equal(string.Empty, published.ToString());
+        }
+
+        [Theory]
+        [InlineData("btnAdjustRange", 9000, 9950, 0, 600, 0, true, 3, 9978)]     // up by 0.5 % of the range, not to 1.8 times the range
+        [InlineData("btnAdjustRange", 84, 1000, 0, 600, 0, false, 5, 944)]       // down, but the inner edge stays off own ship
+        [InlineData("btnAdjustRange", 926, 1852, 0, 600, 1, true, 2, 1880)]      // at 1.5 NM the step is 14 m
+        [InlineData("btnAdjustDepth", 1500, 1852, 0, 600, 0, false, 5, 296)]     // not down to ten steps
+        [InlineData("btnAdjustDepth", 100, 1852, 0, 600, 0, true, 5, 1808)]      // not up to the range less a step
+        [InlineData("btnAdjustBearing", 926, 1852, 3580, 600, 0, true, 2, 0)]    // round north
+        [InlineData("btnAdjustWidth", 926, 1852, 0, 20, 0, false, 3, 10)]        // not below 1°
+        [InlineData("btnAdjustWidth", 926, 1852, 0, 3570, 0, true, 3, 3590)]     // not above 359°
+        public void ZoneSetupStepsWithinItsLimits(string button, int start, int end, short azimuth, short width, int zoomIn, bool up, int steps, int expected)
+        {
+            using (RadarWindow radar = OpenGuardZones())
+            {
+                RadarHandler handler = SharedModuleManager.RadarHandler;
+                for (int i = 0; i < zoomIn; i++)
+                {
+                    radar.Key(System.Windows.Forms.Keys.Add);
+                }
+                handler.SetGuardZone(0, 0, start, end, azimuth, width);
+                radar.Click("MonitorZonesPanel", "btnGoToSetupZone1Panel");
+
+                Adjust(radar, Setup1, button, up, steps, b => b.PressOK());
+
+                int[] values = { handler.GZ1RangeEnd, handler.GZ1RangeEnd - handler.GZ1RangeStart, handler.GZ1Azimuth, handler.GZ1Width };
+                Assert.Equal(expected, values[Array.IndexOf(new[] { "btnAdjustRange", "btnAdjustDepth", "btnAdjustBearing", "btnAdjustWidth" }, button)]);
+            }
+        }
+
+        [Theory]
+        [InlineData(600, 926, 1852, 3300, 400, 1000, 2000, -20, 1400, 1, 1000, 2000, 3200, 200)] // zone 2 over the start of zone 1: narrowed
+        [InlineData(600, 926, 1852, 300, 400, 1000, 2000, 20, 1400, 1, 1000, 2000, 400, 200)]    // zone 2 over the end of zone 1: narrowed
+        [InlineData(600, 926, 1852, 0, 200, 1500, 2500, 0, 1700, 1, 1852, 2500, 0, 200)]         // zone 2 within zone 1's sector: moved out
+        [InlineData(200, 1500, 2500, 0, 600, 926, 1852, 0, 1700, 0, 1852, 2500, 0, 200)]         // zone 1 within zone 2's sector: moved out
+        public void ClickingWhereZonesOverlapSeparatesThem(short width1, int start1, int end1, short az2, short width2, int start2, int end2,
+            double clickBearing, double clickRange, byte changed, int start, int end, short azimuth, short width)
+        {
+            using (RadarWindow radar = OpenGuardZones())
+            {
+                RadarHandler handler = SharedModuleManager.RadarHandler;
+                handler.SetGuardZone(0, 0, start1, end1, 0, width1);
+                handler.SetGuardZone(1, 0, start2, end2, az2, width2);
+                handler.GZ1On = 1;
+                handler.GZ2On = 1;
+
+                radar.ClickAt(At(radar, 45 + clickBearing, clickRange));
+
+                RadarGuardZone zone = radar.Shape<GuardZoneListSymbol>("GuardZones").GetGuardZone(changed);
+                Assert.Equal(new[] { start, end, azimuth, width },
+                    new[] { (int)zone.Inner, (int)zone.Outer, (int)Math.Round(zone.Bearing * 10), (int)Math.Round(zone.Width * 10) });
             }
         }
     }
