@@ -1673,7 +1673,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
         public void ClearPositionMarker()
         {
-            Layer layer = GetLayer(RadarLayerEnum.CursorCapture.ToString());
+            Layer layer = GetLayer(RadarLayerEnum.RadarPositionMarker.ToString());
 
             if (layer != null)
             {
@@ -1688,7 +1688,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
         public void SetPositionMarker()
         {
-            Layer layer = GetLayer(RadarLayerEnum.CursorCapture.ToString());
+            Layer layer = GetLayer(RadarLayerEnum.RadarPositionMarker.ToString());
 
             if (layer == null)
             {
@@ -1716,7 +1716,7 @@ namespace Torrimex.Obdatra.Applications.Radar
         
         public GlobePoint GetMarkerSymbolPosition()
         {
-            Layer layer = GetLayer(RadarLayerEnum.CursorCapture.ToString());
+            Layer layer = GetLayer(RadarLayerEnum.RadarPositionMarker.ToString());
 
             if (layer != null)
             {
@@ -1734,7 +1734,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
         public Point GetMarkerPosition()
         {
-            Layer layer = GetLayer(RadarLayerEnum.CursorCapture.ToString());
+            Layer layer = GetLayer(RadarLayerEnum.RadarPositionMarker.ToString());
 
             if (layer != null)
             {
