@@ -62,7 +62,7 @@ namespace Torrimex.Obdatra.RadarHost
             }
 
             /// <summary>
-            /// Routes a key as the container does: + and - zoom, the arrows pan, F2 opens the test values form.
+            /// Routes a key as the container does: + and - zoom, the arrows pan, F2 opens the test values form, Home shows own ship (ShowBoat).
             /// Returns false for a key that is not the container's.
             /// </summary>
             public bool HandleKey(Keys keyData)
@@ -83,6 +83,9 @@ namespace Torrimex.Obdatra.RadarHost
                         return _pane.PanEvent(keyData);
                     case Keys.F2:
                         _pane.ShowTestValuesInputform();
+                        return true;
+                    case Keys.Home:
+                        _pane.ShowBoat();
                         return true;
                 }
                 return false;

@@ -121,6 +121,8 @@ namespace Torrimex.Obdatra.Common.UI
             {
                 return;
             }
+            // the keys stay with the window: the focus goes from the panel taken away to the new one
+            bool hadFocus = CurrentPanel != null && CurrentPanel.ContainsFocus;
             SuspendLayout();
             if (CurrentPanel != null)
             {
@@ -130,6 +132,10 @@ namespace Torrimex.Obdatra.Common.UI
             Controls.Add(panel);
             panel.BringToFront();
             ResumeLayout();
+            if (hadFocus)
+            {
+                InitFocus();
+            }
         }
 
         public MultiButton GetButton(string panelName, string buttonName)

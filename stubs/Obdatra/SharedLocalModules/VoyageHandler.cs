@@ -20,7 +20,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
 
         private readonly RouteHandler _routes;
         private readonly UserObjectHandler _userObjects;
-        private readonly bool _reliableHeading;
+        private bool _reliableHeading;
         private readonly bool _reliablePosition;
         private Route _route;
         private int _next;
@@ -61,6 +61,12 @@ namespace Torrimex.Obdatra.SharedLocalModules
         public bool HasReliableHeading()
         {
             return _reliableHeading;
+        }
+
+        /// <summary>The heading sensor drops out (false) or comes back (true).</summary>
+        public void SetReliableHeading(bool reliable)
+        {
+            _reliableHeading = reliable;
         }
 
         public bool HasReliablePosition()

@@ -1050,13 +1050,13 @@ namespace Torrimex.Obdatra.Applications.Radar
                     bearing = bearing + 180.0;
                     break;
                 case MoveEnum.Right:
-                    bearing = bearing + 90.0;
+                    bearing = bearing + 270.0;
                     break;
                 case MoveEnum.Down:
                     bearing = bearing + 0.0;
                     break;
                 case MoveEnum.Left:
-                    bearing = bearing + 270.0;
+                    bearing = bearing + 90.0;
                     break;
             }
 
