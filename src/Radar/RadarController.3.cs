@@ -47,7 +47,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
             if (number==0)
             {
-                _EBL1.Max=360; _EBL1.Min=0; _EBL1.Fraction=1; 
+                _EBL1.Max=359; _EBL1.Min=0; _EBL1.Fraction=1; 
                 _EBL1.PreservedValue = (int)ang.InDeg;
 
                 btn = _pane.ApplicationMenu.GetButton( "VRMEBL1Panel", "btnAdjustEBL1" );
@@ -58,7 +58,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             }
             else
             {
-                _EBL2.Max=360; _EBL2.Min=0; _EBL2.Fraction=1; 
+                _EBL2.Max=359; _EBL2.Min=0; _EBL2.Fraction=1; 
                 _EBL2.PreservedValue = (int)ang.InDeg;
 
                 btn = _pane.ApplicationMenu.GetButton( "VRMEBL2Panel", "btnAdjustEBL2" );
@@ -276,10 +276,10 @@ namespace Torrimex.Obdatra.Applications.Radar
 			btn=_pane.ApplicationMenu.GetButton( btnLabel, "btnVRMEBL"+number+"Data" );
 			if (btn!=null)
 			{
-					btn.AdditionalButtonText=btnText;
+					btn.AdditionalButtonText=LT.Get( details ? "On" : "Off" );
 					btn.DomainData=btn.AdditionalButtonText;
 					btn.State = ButtonState.Active;
-					SetButtonCurrentChild( btn, btnText );
+					SetButtonCurrentChild( btn, btn.DomainData );
 			}
 
 			btn = _pane.ApplicationMenu.GetButton( btnLabel, "btnGoToFloatingEBL"+number+"Panel" );

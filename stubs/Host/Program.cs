@@ -62,7 +62,7 @@ namespace Torrimex.Obdatra.RadarHost
             }
 
             /// <summary>
-            /// Routes a key as the container does: + and - zoom, the arrows pan, F2 opens the test values form.
+            /// Routes a key as the container does: + and - zoom, the arrows pan, Home shows own ship, F2 opens the test values form.
             /// Returns false for a key that is not the container's.
             /// </summary>
             public bool HandleKey(Keys keyData)
@@ -81,6 +81,9 @@ namespace Torrimex.Obdatra.RadarHost
                     case Keys.Up:
                     case Keys.Down:
                         return _pane.PanEvent(keyData);
+                    case Keys.Home:
+                        _pane.ShowBoat();
+                        return true;
                     case Keys.F2:
                         _pane.ShowTestValuesInputform();
                         return true;

@@ -121,6 +121,8 @@ namespace Torrimex.Obdatra.Common.UI
             {
                 return;
             }
+            // the focus moves with the panel: a focused button that goes away would take the keys with it
+            bool hadFocus = CurrentPanel != null && CurrentPanel.ContainsFocus;
             SuspendLayout();
             if (CurrentPanel != null)
             {
@@ -130,6 +132,10 @@ namespace Torrimex.Obdatra.Common.UI
             Controls.Add(panel);
             panel.BringToFront();
             ResumeLayout();
+            if (hadFocus)
+            {
+                InitFocus();
+            }
         }
 
         public MultiButton GetButton(string panelName, string buttonName)
