@@ -18,7 +18,6 @@ namespace Torrimex.Obdatra.Applications.Radar
         EBLVRM,
         History,
         Target,
-        RadarPositionMarker,
         CursorCapture,
         Debug
     }
