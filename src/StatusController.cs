@@ -315,6 +315,10 @@ namespace Torrimex.Obdatra.Applications.Radar
                 h = string.Format("{0}", RangeInfo.GetStrInterval(range));
                 ChangeStatusPanel((int)InfoPanelEnum.Rings, h);
             }
+            else
+            {
+                ChangeStatusPanel((int)InfoPanelEnum.Rings, string.Format("{0} {1}", LT.Get("Rings"), LT.Get("Off")));
+            }
         }
 
         protected override void BeforeStatusChanged(RadarStatusEnum status)

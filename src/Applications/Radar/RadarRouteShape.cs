@@ -111,6 +111,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             if (_DisplayDetails)
             {
                 _Info.Label = ToString();
+                _Info.Pos = g.ToGlobe(new Point(5, 5));
                 _Info.Draw(g);
             }
         }

@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
+using System.Threading;
 using Torrimex.Obdatra.ClientChannels;
 using Torrimex.Obdatra.Common.UnitConversion;
 using Torrimex.Obdatra.Geo;
@@ -13,11 +15,18 @@ namespace Torrimex.Obdatra.ClientChannelHandling
 {
     /// <summary>
     /// The channels of the ship's data. Those of the next waypoint (name, distance, bearing, time to
-    /// go) are worked out from own ship and the route it follows, again each time that route changes.
+    /// go) are worked out from own ship and the route it follows, again each time that route changes,
+    /// and read each second as the ship's data come in: an observer hears of each reading on the thread it attached on.
     /// </summary>
     public class ClientChannelHandler
     {
         private static readonly ClientChannelHandler _instance = new ClientChannelHandler();
+
+        /// <summary>The readings of the channels for the observers of the current thread, once one attached on it.</summary>
+        [ThreadStatic]
+        private static System.Windows.Forms.Timer _readings;
+
+        private readonly VoyageChannel[] _channels;
 
         private ClientChannelHandler()
         {
@@ -38,6 +47,7 @@ namespace Torrimex.Obdatra.ClientChannelHandling
                 new VoyageChannel("Nav.Waypoint.Next.TTG", LT.Get("TTG"), null,
                     () => NextPoint() != null ? TimeToGo(DistanceToNext(), voyage.Ground.Speed) : string.Empty),
             };
+            _channels = channels;
             ClientChannels = new ClientChannelCollection();
             foreach (VoyageChannel channel in channels)
             {
@@ -58,6 +68,23 @@ namespace Torrimex.Obdatra.ClientChannelHandling
         }
 
         public ClientChannelCollection ClientChannels { get; }
+
+        /// <summary>Starts the readings on the current thread, where they are not running yet.</summary>
+        private static void StartReadings()
+        {
+            if (_readings == null)
+            {
+                _readings = new System.Windows.Forms.Timer { Interval = 1000 };
+                _readings.Tick += delegate
+                {
+                    foreach (VoyageChannel channel in _instance._channels)
+                    {
+                        channel.Read();
+                    }
+                };
+                _readings.Start();
+            }
+        }
 
         /// <summary>The route point own ship steers to, or null.</summary>
         private static RoutePoint NextPoint()
@@ -88,7 +115,7 @@ namespace Torrimex.Obdatra.ClientChannelHandling
         private sealed class VoyageChannel : IClientChannel
         {
             private readonly Func<string> _value;
-            private readonly List<IClientChannelObserver> _observers = new List<IClientChannelObserver>();
+            private readonly Dictionary<IClientChannelObserver, Thread> _observers = new Dictionary<IClientChannelObserver, Thread>();
 
             public VoyageChannel(string name, string title, IUnitConversionInformation unit, Func<string> value)
             {
@@ -109,10 +136,8 @@ namespace Torrimex.Obdatra.ClientChannelHandling
 
             public void Attach(IClientChannelObserver observer)
             {
-                if (!_observers.Contains(observer))
-                {
-                    _observers.Add(observer);
-                }
+                _observers[observer] = Thread.CurrentThread;
+                StartReadings();
                 observer.Update(this);
             }
 
@@ -130,9 +155,22 @@ namespace Torrimex.Obdatra.ClientChannelHandling
                     return;
                 }
                 TextValue = value;
-                foreach (IClientChannelObserver observer in _observers.ToArray())
+                foreach (IClientChannelObserver observer in _observers.Keys.ToArray())
                 {
                     observer.Update(this);
+                }
+            }
+
+            /// <summary>A reading: the value is worked out again and the observers of the current thread hear of it.</summary>
+            public void Read()
+            {
+                TextValue = _value();
+                foreach (KeyValuePair<IClientChannelObserver, Thread> observer in _observers.ToArray())
+                {
+                    if (observer.Value == Thread.CurrentThread)
+                    {
+                        observer.Key.Update(this);
+                    }
                 }
             }
         }

@@ -1673,7 +1673,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
         public void ClearPositionMarker()
         {
-            Layer layer = GetLayer(RadarLayerEnum.RadarPositionMarker.ToString());
+            Layer layer = GetLayer(RadarLayerEnum.CursorCapture.ToString());
 
             if (layer != null)
             {
@@ -1688,7 +1688,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
         public void SetPositionMarker()
         {
-            Layer layer = GetLayer(RadarLayerEnum.RadarPositionMarker.ToString());
+            Layer layer = GetLayer(RadarLayerEnum.CursorCapture.ToString());
 
             if (layer != null)
             {
@@ -1710,7 +1710,7 @@ namespace Torrimex.Obdatra.Applications.Radar
         
         public GlobePoint GetMarkerSymbolPosition()
         {
-            Layer layer = GetLayer(RadarLayerEnum.RadarPositionMarker.ToString());
+            Layer layer = GetLayer(RadarLayerEnum.CursorCapture.ToString());
 
             if (layer != null)
             {
@@ -1728,7 +1728,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
         public Point GetMarkerPosition()
         {
-            Layer layer = GetLayer(RadarLayerEnum.RadarPositionMarker.ToString());
+            Layer layer = GetLayer(RadarLayerEnum.CursorCapture.ToString());
 
             if (layer != null)
             {
