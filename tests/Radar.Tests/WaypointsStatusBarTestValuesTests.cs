@@ -37,10 +37,15 @@ namespace Radar.Tests
                 Assert.Matches(@"RNG \d+\.\d\dNM", route.Details);
                 Assert.Matches(@"BRG \d{3}°", route.Details);
                 Assert.Matches(@"TTG \d\d:\d\d:\d\d", route.Details);
+                Assert.True(TextInTheTopLeftCorner(radar));
+                radar.Key(Keys.Add);
+                Assert.True(TextInTheTopLeftCorner(radar));
+                radar.Key(Keys.Subtract);
 
                 Show(radar, "Off", "Off", "Off");
                 Assert.False(route.DisplayRoute || route.DisplayAWpt || route.DisplayDetails);
                 Assert.False(radar.Canvas.GetLayer("RouteData").Enabled);
+                Assert.False(TextInTheTopLeftCorner(radar));
                 Assert.Equal("Off", radar.Button(Panel, "btnShowActiveRoute").DomainData);
             }
         }
@@ -126,12 +131,107 @@ namespace Radar.Tests
             }
         }
 
+        [Theory]
+        [InlineData("On", "Off", "On", true, true, true)]
+        [InlineData("Off", "On", "On", true, true, false)]
+        [InlineData("On", "On", "Off", true, false, false)]
+        [InlineData("Off", "Off", "On", false, false, false)]
+        public void RouteLayersAndDetailsFollowTheWaypointRouteAndDetailsSwitches(string waypoint, string route, string details,
+            bool routeShows, bool detailsShow, bool waypointDetails)
+        {
+            SharedModuleManager.RadarHandler.Status = RadarStatusEnum.StandBy;
+            using (var radar = new RadarWindow())
+            {
+                radar.Transmit();
+                radar.Click("MainPanel", "btnGoToWaypointsRoutesPanel");
+                Show(radar, waypoint, route, details);
+
+                Assert.Equal(routeShows, radar.Canvas.GetLayer("RouteData").Enabled);
+                Assert.Equal(detailsShow, radar.Canvas.GetLayer("RouteDetails").Enabled);
+                RadarRouteShape shape = radar.Shape<RadarRouteShape>("RouteData");
+                Assert.Equal(waypoint == "On" && route == "Off", shape.ShowCurrentWaypointOnly);
+                Assert.Equal(waypointDetails, (shape.Details ?? string.Empty).Contains("WPT"));
+
+                radar.Choose("MainPanel", "btnRadarOnOff", "StandBy");
+                Assert.False(radar.Canvas.GetLayer("RouteData").Enabled);
+            }
+        }
+
+        [Fact]
+        public void CursorPanelShowsTheMarkedPointWhileTheMouseIsOffTheCanvasUntilTheRadarStops()
+        {
+            using (var radar = new RadarWindow())
+            {
+                radar.Transmit();
+                GlobePoint own = SharedModuleManager.VoyageHandler.Position;
+                radar.ClickAt(GlobeCalc.Instance(Curve.Rhumb).Travel(own, Angle.Deg(300), Distance.NM(2)));
+                Invoke(typeof(Control), radar.Canvas, "OnMouseLeave", System.EventArgs.Empty);
+                RadarWindow.Pump();
+                Assert.Matches(@"Cursor: (1\.99|2\.0\d) NM (299|300|301)°", radar.StatusPanel(5));
+
+                radar.Choose("MainPanel", "btnRadarOnOff", "StandBy");
+                Assert.Equal(string.Empty, radar.StatusPanel(5));
+            }
+        }
+
+        [Theory]
+        [InlineData("RangeBearingPanel", "btnRangeRings", "Off", "On", 1, "Rings Off")]
+        [InlineData("OrientationPanel", "btnOrientation", "HeadUp", "NorthUp", 2, "HeadUp")]
+        [InlineData("OrientationPanel", "btnMotionMode", "True", "Relative", 3, "TrueM")]
+        public void StatusPanelsFollowTheirSettings(string panel, string button, string value, string back, int index, string shown)
+        {
+            using (var radar = new RadarWindow())
+            {
+                radar.Transmit();
+                string before = radar.StatusPanel(index);
+                radar.Choose(panel, button, value);
+                Assert.Equal(shown, radar.StatusPanel(index).Trim());
+                radar.Choose(panel, button, back);
+                Assert.Equal(before, radar.StatusPanel(index));
+            }
+        }
+
+        [Fact]
+        public void DebugSymbolsHideWhileTheRadarDoesNotTransmit()
+        {
+            using (var radar = new RadarWindow())
+            {
+                radar.Transmit();
+                Layer layer = radar.Canvas.GetLayer("Debug");
+                Assert.True(layer.Enabled);
+                radar.Choose("MainPanel", "btnRadarOnOff", "StandBy");
+                Assert.False(layer.Enabled);
+                radar.Transmit();
+                Assert.True(layer.Enabled);
+            }
+        }
+
         private static void Show(RadarWindow radar, string waypoint, string route, string details)
         {
             radar.Choose(Panel, "btnShowActiveWaypoint", waypoint);
             radar.Choose(Panel, "btnShowActiveRoute", route);
             radar.Choose(Panel, "btnShowWaypointsRoutesDetails", details);
             RadarWindow.Pump(); // the next reading of the route's channels
+        }
+
+        /// <summary>Whether the canvas shows something bright where the route details' box sits.</summary>
+        private static bool TextInTheTopLeftCorner(RadarWindow radar)
+        {
+            using (var bitmap = new Bitmap(radar.Canvas.Width, radar.Canvas.Height))
+            {
+                radar.Canvas.DrawToBitmap(bitmap, new Rectangle(Point.Empty, bitmap.Size));
+                for (int x = 5; x < 60; x++)
+                {
+                    for (int y = 5; y < 40; y++)
+                    {
+                        if (bitmap.GetPixel(x, y).GetBrightness() > 0.3f)
+                        {
+                            return true;
+                        }
+                    }
+                }
+                return false;
+            }
         }
 
         private static RoutePoint NextPoint()
