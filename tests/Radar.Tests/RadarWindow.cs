@@ -5,8 +5,10 @@ using System.Reflection;
 using System.Windows.Forms;
 using Torrimex.Obdatra.Applications.Radar;
 using Torrimex.Obdatra.Common.UI;
+using Torrimex.Obdatra.EventMediatorPublishableEvents;
 using Torrimex.Obdatra.Geo;
 using Torrimex.Obdatra.RadarHost;
+using Torrimex.Obdatra.SharedLocalModules;
 using Torrimex.Obdatra.UICanvas;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -16,8 +18,11 @@ namespace Radar.Tests
     /// <summary>The window that the host builds, used as a user uses it: menu buttons, keys and the mouse.</summary>
     internal sealed class RadarWindow : IDisposable
     {
+        /// <summary>Builds the window with the radar as it starts: factory settings, in standby, no targets.</summary>
         public RadarWindow()
         {
+            SharedModuleManager.RadarHandler.ResetToTheFactoryDefaultSetting();
+            SharedModuleManager.RadarHandler.Status = RadarStatusEnum.StandBy;
             Window = Program.BuildWindow();
             Window.Show();
             Pump();

@@ -10,6 +10,12 @@ namespace Radar.Tests
 {
     public class StartAndPowerTests
     {
+        private static readonly string[] MainMenuEntries =
+        {
+            "btnGoToAdjustRadarPanel", "btnGoToPresentationPanel", "btnGoToRangeBearingPanel", "btnGoToOrientationPanel",
+            "btnGoToMARPAPanel", "btnGoToAcquireTargetPanel", "btnGoToGuardZonesPanel"
+        };
+
         [Fact]
         public void StartShowsTheCanvasTheStatusBarAndTheMainMenu()
         {
@@ -33,16 +39,21 @@ namespace Radar.Tests
             using (var radar = new RadarWindow())
             {
                 RadarHandler handler = SharedModuleManager.RadarHandler;
-                MultiButton adjust = radar.Button("MainPanel", "btnGoToAdjustRadarPanel");
 
                 radar.Transmit();
                 Assert.Equal(RadarStatusEnum.Transmit, handler.Status);
-                Assert.Equal(ButtonState.Normal, adjust.State);
+                foreach (string name in MainMenuEntries)
+                {
+                    Assert.Equal(name == "btnGoToAcquireTargetPanel" ? ButtonState.Hidden : ButtonState.Normal, radar.Button("MainPanel", name).State);
+                }
                 Assert.Contains("Transmit", radar.StatusPanel(4));
 
                 radar.Choose("MainPanel", "btnRadarOnOff", "StandBy");
                 Assert.Equal(RadarStatusEnum.StandBy, handler.Status);
-                Assert.Equal(ButtonState.Disabled, adjust.State);
+                foreach (string name in MainMenuEntries)
+                {
+                    Assert.NotEqual(ButtonState.Normal, radar.Button("MainPanel", name).State);
+                }
 
                 radar.Choose("MainPanel", "btnRadarOnOff", "Off");
                 ((NavMessageDialog)radar.Pane.TopDialog).PressCancel();

@@ -25,7 +25,8 @@ namespace Radar.Tests
             using (var radar = new RadarWindow())
             {
                 radar.Transmit();
-                radar.Click("MainPanel", "btnGoToWaypointsRoutesPanel");
+                radar.Click("MainPanel", "btnGoToPresentationPanel");
+                radar.Click("PresentationPanel", "btnGoToWaypointsRoutesPanel");
                 Assert.Equal(Panel, radar.Menu.CurrentPanelName);
 
                 Show(radar, "On", "On", "On");
@@ -56,7 +57,8 @@ namespace Radar.Tests
             using (var radar = new RadarWindow())
             {
                 radar.Transmit();
-                radar.Click("MainPanel", "btnGoToWaypointsRoutesPanel");
+                radar.Click("MainPanel", "btnGoToPresentationPanel");
+                radar.Click("PresentationPanel", "btnGoToWaypointsRoutesPanel");
                 Point at = new Point(radar.Canvas.Width / 4, radar.Canvas.Height * 3 / 4);
                 GlobePoint clicked = radar.Canvas.GetContext().ToGlobe(at);
 
@@ -143,7 +145,8 @@ namespace Radar.Tests
             using (var radar = new RadarWindow())
             {
                 radar.Transmit();
-                radar.Click("MainPanel", "btnGoToWaypointsRoutesPanel");
+                radar.Click("MainPanel", "btnGoToPresentationPanel");
+                radar.Click("PresentationPanel", "btnGoToWaypointsRoutesPanel");
                 Show(radar, waypoint, route, details);
 
                 Assert.Equal(routeShows, radar.Canvas.GetLayer("RouteData").Enabled);

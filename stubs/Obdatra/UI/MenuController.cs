@@ -68,6 +68,7 @@ namespace Torrimex.Obdatra.UI
                 IsUpDown = kind == "updown"
             };
             button.SliderSmallTickSuffix = (string)definition.Attribute("suffix") ?? string.Empty;
+            button.State = (ButtonState)Enum.Parse(typeof(ButtonState), (string)definition.Attribute("state") ?? "Normal");
             foreach (XElement value in definition.Elements("value"))
             {
                 button.Children.Add(new MultiButton(button.Name, (string)value.Attribute("caption"), (string)value.Attribute("data")));
