@@ -54,7 +54,8 @@ namespace Torrimex.Obdatra.Common
             get { return Read("DebugRadar", false); }
         }
 
-        private static T Read<T>(string key, T defaultValue)
+        /// <summary>The value of a key of the host's application settings, or the default when it has none.</summary>
+        internal static T Read<T>(string key, T defaultValue)
         {
             string text = ConfigurationManager.AppSettings[key];
             if (string.IsNullOrEmpty(text))

@@ -1,7 +1,4 @@
 // Stand-in for the suite's setup properties (Torrimex.Obdatra.SetupProperties), written from the Radar application's calls.
-using System;
-using System.Configuration;
-using System.Globalization;
 using Torrimex.Obdatra.Common;
 
 namespace Torrimex.Obdatra.SetupProperties
@@ -13,12 +10,9 @@ namespace Torrimex.Obdatra.SetupProperties
 
         private GlobalProperties()
         {
-            string lookAhead = ConfigurationManager.AppSettings["NavigationLookAheadDistance"];
-            string centreCircle = ConfigurationManager.AppSettings["NavigationCenterCircleToUpdate"];
-            string bearingMode = ConfigurationManager.AppSettings["PositionBearingMode"];
-            NavigationLookAheadDistance = lookAhead == null ? 50 : int.Parse(lookAhead, CultureInfo.InvariantCulture);
-            NavigationCenterCircleToUpdate = centreCircle == null ? 30 : int.Parse(centreCircle, CultureInfo.InvariantCulture);
-            PositionBearingMode = bearingMode == null ? BearingMode.True : (BearingMode)Enum.Parse(typeof(BearingMode), bearingMode, true);
+            NavigationLookAheadDistance = AppSettingsHelper.Read("NavigationLookAheadDistance", 50);
+            NavigationCenterCircleToUpdate = AppSettingsHelper.Read("NavigationCenterCircleToUpdate", 30);
+            PositionBearingMode = AppSettingsHelper.Read("PositionBearingMode", BearingMode.True);
         }
 
         public static GlobalProperties Instance

@@ -1,7 +1,7 @@
 // Stand-in for the suite's radar server client (Torrimex.Obdatra.SharedLocalModules), written from the Radar application's calls.
 
 using System;
-using System.Configuration;
+using Torrimex.Obdatra.Common;
 using Torrimex.Obdatra.Common.UnitConversion;
 using Torrimex.Obdatra.EventMediator;
 using Torrimex.Obdatra.EventMediatorPublishableEvents;
@@ -51,9 +51,7 @@ namespace Torrimex.Obdatra.SharedLocalModules
         {
             _tracker = tracker;
             _spokes = spokes;
-            bool simulate;
-            bool.TryParse(ConfigurationManager.AppSettings["RadarSimulateMode"], out simulate);
-            IsInSimulateMode = simulate;
+            IsInSimulateMode = AppSettingsHelper.Read("RadarSimulateMode", false);
             SetFactoryDefaults();
         }
 

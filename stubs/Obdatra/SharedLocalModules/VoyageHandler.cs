@@ -1,8 +1,8 @@
 // Stand-in for the suite's own ship navigation data (Torrimex.Obdatra.SharedLocalModules), written from the Radar application's calls.
 
 using System;
-using System.Configuration;
 using System.Globalization;
+using Torrimex.Obdatra.Common;
 using Torrimex.Obdatra.EventMediator;
 using Torrimex.Obdatra.EventMediatorPublishableEvents;
 using Torrimex.Obdatra.Geo;
@@ -29,19 +29,19 @@ namespace Torrimex.Obdatra.SharedLocalModules
         {
             _routes = routes;
             _userObjects = userObjects;
-            Position = new GlobePoint(Angle.Deg(Setting("OwnShipLatitude", -37.03348)), Angle.Deg(Setting("OwnShipLongitude", 174.68127)));
-            Heading = Angle.Deg(Setting("OwnShipHeading", 45.0));
-            Ground = new Vector(Angle.Deg(Setting("OwnShipCourseOverGround", Heading.InDeg)), Speed.Knots(Setting("OwnShipSpeedOverGround", 10.0)));
-            MagneticVariation = Angle.Deg(Setting("OwnShipMagneticVariation", 0.0));
-            _reliableHeading = Setting("OwnShipHeadingReliable", true);
-            _reliablePosition = Setting("OwnShipPositionReliable", true);
+            Position = new GlobePoint(Angle.Deg(AppSettingsHelper.Read("OwnShipLatitude", -37.03348)), Angle.Deg(AppSettingsHelper.Read("OwnShipLongitude", 174.68127)));
+            Heading = Angle.Deg(AppSettingsHelper.Read("OwnShipHeading", 45.0));
+            Ground = new Vector(Angle.Deg(AppSettingsHelper.Read("OwnShipCourseOverGround", Heading.InDeg)), Speed.Knots(AppSettingsHelper.Read("OwnShipSpeedOverGround", 10.0)));
+            MagneticVariation = Angle.Deg(AppSettingsHelper.Read("OwnShipMagneticVariation", 0.0));
+            _reliableHeading = AppSettingsHelper.Read("OwnShipHeadingReliable", true);
+            _reliablePosition = AppSettingsHelper.Read("OwnShipPositionReliable", true);
 
-            Route route = ReadRoute(ConfigurationManager.AppSettings["OwnShipRoute"] ?? DefaultRoute,
-                ConfigurationManager.AppSettings["OwnShipRouteName"] ?? "Route 1");
+            Route route = ReadRoute(AppSettingsHelper.Read("OwnShipRoute", DefaultRoute),
+                AppSettingsHelper.Read("OwnShipRouteName", "Route 1"));
             if (route != null)
             {
                 _routes.Add(route);
-                Follow(route, (int)Setting("OwnShipRouteNextWaypoint", 1.0));
+                Follow(route, (int)AppSettingsHelper.Read("OwnShipRouteNextWaypoint", 1.0));
             }
         }
 
@@ -157,18 +157,6 @@ namespace Torrimex.Obdatra.SharedLocalModules
                 route.Append(new RoutePoint(position, "WP" + (route.Count + 1), Guid.Empty));
             }
             return route.Count > 0 ? route : null;
-        }
-
-        private static double Setting(string key, double defaultValue)
-        {
-            string text = ConfigurationManager.AppSettings[key];
-            return string.IsNullOrEmpty(text) ? defaultValue : ParseDouble(text);
-        }
-
-        private static bool Setting(string key, bool defaultValue)
-        {
-            bool value;
-            return bool.TryParse(ConfigurationManager.AppSettings[key], out value) ? value : defaultValue;
         }
 
         private static double ParseDouble(string text)
