@@ -2,6 +2,7 @@
 // shows its pane with the soft-key menu in a window and routes the zoom, pan and test keys to the pane.
 using System;
 using System.Drawing;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Torrimex.Obdatra.Applications.Common;
 using Torrimex.Obdatra.Applications.Radar;
@@ -25,10 +26,8 @@ namespace Torrimex.Obdatra.RadarHost
         /// </summary>
         public static HostWindow BuildWindow()
         {
-            if (SharedModuleManager.RadarHandler == null)
-            {
-                throw new InvalidOperationException("The shared modules could not be created.");
-            }
+            // the shared modules are made on this, the UI thread: the spoke handler's timer runs on it
+            RuntimeHelpers.RunClassConstructor(typeof(SharedModuleManager).TypeHandle);
             var menuController = new MenuController();
             var application = new RadarApplication();
             application.Initialise();
