@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Torrimex.Obdatra.Applications.Radar;
 using Torrimex.Obdatra.Common.UI;
 using Torrimex.Obdatra.Common.UnitConversion;
@@ -14,18 +13,11 @@ namespace Radar.Tests
     /// <summary>Adjust radar (gain, sea clutter, rain) and installation (bearing alignment, range offset, factory defaults).</summary>
     public class AdjustRadarTests : IDisposable
     {
-        private readonly TextWriter _stderr = Console.Error;
-        private readonly StringWriter _published = new StringWriter();
-
-        /// <summary>What the application publishes (ExceptionManager writes to standard error) is kept for the test to see.</summary>
-        public AdjustRadarTests()
-        {
-            Console.SetError(_published);
-        }
+        private readonly PublishedErrors _published = new PublishedErrors();
 
         public void Dispose()
         {
-            Console.SetError(_stderr);
+            _published.Dispose();
         }
 
         private const string Adjust = "AdjustRadarPanel";
@@ -92,7 +84,7 @@ namespace Radar.Tests
                 Assert.Equal("30%", rain.AdditionalButtonText);
                 Assert.False(radar.Menu.HasSubpanel);
             }
-            Assert.Equal(string.Empty, _published.ToString());
+            Assert.Equal(string.Empty, _published.Text);
         }
 
         [Fact]
@@ -136,7 +128,7 @@ namespace Radar.Tests
                 radar.Click(Installation, "btnBack");
                 Assert.Equal(Adjust, radar.Menu.CurrentPanelName);
             }
-            Assert.Equal(string.Empty, _published.ToString());
+            Assert.Equal(string.Empty, _published.Text);
         }
 
         [Theory]

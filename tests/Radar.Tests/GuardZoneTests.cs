@@ -47,9 +47,7 @@ namespace Radar.Tests
         [Fact]
         public void GuardZonesWorkFromTheMenuAndTheCanvas()
         {
-            var published = new System.IO.StringWriter();
-            System.IO.TextWriter stderr = Console.Error;
-            Console.SetError(published);
+            var published = new PublishedErrors();
             using (RadarWindow radar = OpenGuardZones())
             {
                 RadarHandler handler = SharedModuleManager.RadarHandler;
@@ -113,8 +111,8 @@ namespace Radar.Tests
                 Assert.True(zones.GetGuardZone(1).On);
                 Assert.Equal(Setup1, radar.Menu.CurrentPanelName);
             }
-            Console.SetError(stderr);
-            Assert.Equal(string.Empty, published.ToString());
+            published.Dispose();
+            Assert.Equal(string.Empty, published.Text);
         }
 
         [Theory]

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Torrimex.Obdatra.Applications.Radar;
 using Torrimex.Obdatra.Common.UI;
 using Torrimex.Obdatra.EventMediatorPublishableEvents;
@@ -12,18 +11,11 @@ namespace Radar.Tests
     /// <summary>Presentation (target expansion, trails, interference rejection, palette) and range and bearing (rings, EBL reference, heading marker, north indicator).</summary>
     public class PresentationRangeBearingTests : IDisposable
     {
-        private readonly TextWriter _stderr = Console.Error;
-        private readonly StringWriter _published = new StringWriter();
-
-        /// <summary>What the application publishes (ExceptionManager writes to standard error) is kept for the test to see.</summary>
-        public PresentationRangeBearingTests()
-        {
-            Console.SetError(_published);
-        }
+        private readonly PublishedErrors _published = new PublishedErrors();
 
         public void Dispose()
         {
-            Console.SetError(_stderr);
+            _published.Dispose();
         }
 
         private const string Presentation = "PresentationPanel";
@@ -75,7 +67,7 @@ namespace Radar.Tests
                 Assert.Equal(RadarPaletteEnum.Red, radar.Canvas.SpokePalette);
                 Assert.Equal("Red", radar.Button(Presentation, "btnPalette").AdditionalButtonText);
             }
-            Assert.Equal(string.Empty, _published.ToString());
+            Assert.Equal(string.Empty, _published.Text);
         }
 
         [Fact]
@@ -117,7 +109,7 @@ namespace Radar.Tests
                 Assert.Equal("045.0°", ebl.AdditionalButtonText);
                 radar.Choose("VRMEBL1Panel", "btnVRMEBL1", "Off");
             }
-            Assert.Equal(string.Empty, _published.ToString());
+            Assert.Equal(string.Empty, _published.Text);
         }
 
         [Theory]

@@ -127,4 +127,26 @@ namespace Radar.Tests
             Pump();
         }
     }
+
+    /// <summary>What the application publishes while it lives: ExceptionManager writes it to standard error.</summary>
+    internal sealed class PublishedErrors : IDisposable
+    {
+        private readonly System.IO.TextWriter _stderr = Console.Error;
+        private readonly System.IO.StringWriter _published = new System.IO.StringWriter();
+
+        public PublishedErrors()
+        {
+            Console.SetError(_published);
+        }
+
+        public string Text
+        {
+            get { return _published.ToString(); }
+        }
+
+        public void Dispose()
+        {
+            Console.SetError(_stderr);
+        }
+    }
 }
