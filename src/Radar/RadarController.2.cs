@@ -278,6 +278,7 @@ namespace Torrimex.Obdatra.Applications.Radar {
 				_View = new AppView("AcquireTargetView");
 				_View.InteractionHandler = new RadarAcquireTargetIH();
 				_ViewHandler.Push(_View);
+				((RadarAcquireTargetIH)_View.InteractionHandler).SetAquiredTargetType(_TMng.TargetType);
 				SharedModuleManager.UIModeHandler.SetPaneModeAndNotify();
 			} catch (Exception e1) {
 				// publish the exception

@@ -623,10 +623,10 @@ namespace Torrimex.Obdatra.Applications.Radar
                 switch( e.EventTemplate.DomainData )
                 {
                     case "Normal":
-						handler.SetAquiredTargetType( TargetTypeEnum.Normal );
+						handler.SetAquiredTargetType( _TMng.TargetType = TargetTypeEnum.Normal );
                         break;
                     case "Storm Centre":
-						handler.SetAquiredTargetType( TargetTypeEnum.StormCentre );
+						handler.SetAquiredTargetType( _TMng.TargetType = TargetTypeEnum.StormCentre );
 					break;
                     default:
                         break;

@@ -716,6 +716,8 @@ namespace Torrimex.Obdatra.Applications.Radar
                 _TMng.DoPlaceWaypoint(gp);
                 _TMng.ActiveWaypointOn = true;
                 _TMng.ActiveRouteDetailsOn = true;
+                DisplayActiveWaypointChanged(true);
+                DisplayWRDetailsChanged(true);
                 frm._Canvas.ClearPositionMarker();
                 ReturnFromContextMenu();
             }

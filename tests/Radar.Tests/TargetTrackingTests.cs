@@ -53,6 +53,7 @@ namespace Radar.Tests
             {
                 radar.Click("MainPanel", "btnGoToMARPAPanel");
                 radar.Click("MARPAPanel", "btnGoToAcquireTargetPanel");
+                Assert.Equal("Normal", radar.Button("AcquireTargetPanel", "btnTargetType").AdditionalButtonText);
                 radar.Choose("AcquireTargetPanel", "btnTargetType", "Storm Centre");
                 radar.ClickAt(At(90, 1));
                 TargetSymbol target = Symbol(radar);
@@ -82,8 +83,15 @@ namespace Radar.Tests
                 Assert.True(target.Target.TargetStruct.Dangerous);
                 radar.Click("MARPAOptionsPanel", "btnBack");
 
+                radar.Click("MARPAPanel", "btnGoToAcquireTargetPanel");
+                Assert.Equal("Storm Centre", radar.Button("AcquireTargetPanel", "btnTargetType").AdditionalButtonText);
+                radar.ClickAt(At(270, 1));
+                Assert.Equal(2, Tracker.GetTargets().Values.Count(t => t.TargetStruct.Type == TargetTypeEnum.StormCentre));
+                radar.Click("AcquireTargetPanel", "btnBack");
+
                 radar.Click("MARPAPanel", "btnGoToCancelMARPATargetPanel");
                 radar.ClickAt(At(90, 1));
+                radar.ClickAt(At(270, 1));
                 Assert.Empty(Tracker.GetTargets());
                 radar.Click("CancelMARPATargetPanel", "btnBack");
                 radar.Click("MARPAPanel", "btnBack");

@@ -78,6 +78,10 @@ namespace Radar.Tests
                 Assert.True(radar.Canvas.GetLayer("RouteData").Enabled);
                 Assert.True(radar.Canvas.ActiveWaypointOn && radar.Canvas.ActiveRouteDetailsOn);
                 Assert.True(radar.Canvas.GetMarkerPosition().IsEmpty);
+                Assert.Equal("On", radar.Button(Panel, "btnShowActiveWaypoint").AdditionalButtonText);
+                Assert.Equal("On", radar.Button(Panel, "btnShowWaypointsRoutesDetails").AdditionalButtonText);
+                radar.Choose(Panel, "btnShowWaypointsRoutesDetails", "Off");
+                Assert.False(radar.Canvas.GetLayer("RouteDetails").Enabled);
             }
         }
 

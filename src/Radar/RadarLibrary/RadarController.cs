@@ -419,7 +419,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             panelButton = _pane.ApplicationMenu.GetButton("MARPAOptionsPanel", "btnShowSafeRing");
             MultiButton.SetOnOff(panelButton, _TMng.ShowSafeRing);
             panelButton = _pane.ApplicationMenu.GetButton("AcquireTargetPanel", "btnTargetType");
-            MultiButton.SetOnOff(panelButton, _TMng.TargetType == TargetTypeEnum.Automatic);
+            MultiButton.SetValue(panelButton, _TMng.TargetType == TargetTypeEnum.StormCentre ? "Storm Centre" : "Normal");
         }
         #endregion
     }
