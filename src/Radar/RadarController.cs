@@ -125,7 +125,10 @@ namespace Torrimex.Obdatra.Applications.Radar
 			}
 			if (_TMng.EnableTargetTrail == true)
 			{
-				button.State = ButtonState.Enabled;
+				if (button != null)
+				{
+					button.State = ButtonState.Enabled;
+				}
 				
 				switch (_TMng.TargetTrailValue)
 				{
@@ -149,7 +152,10 @@ namespace Torrimex.Obdatra.Applications.Radar
 			else
 			{
 				val = "Off";
-                button.State = ButtonState.Disabled;
+				if (button != null)
+				{
+					button.State = ButtonState.Disabled;
+				}
 			}
 
 			try

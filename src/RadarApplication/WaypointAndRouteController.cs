@@ -350,7 +350,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                     }
                     else if (currentRoute.IsTemporary)
                     {
-                        RoutePoint rp = currentRoute.Point(0);
+                        RoutePoint rp = currentRoute.Point(i);
                         GlobePoint gp = rp.Position;
                         UserObject uo = SharedModuleManager.UserObjectHandler.UserObject(rp);
 

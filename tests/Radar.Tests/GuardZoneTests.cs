@@ -115,9 +115,31 @@ namespace Radar.Tests
             Assert.Equal(string.Empty, published.Text);
         }
 
+        [Fact]
+        public void ReleasingAnOverlapAwayFromTheZonesLeavesTheNextDragWorking()
+        {
+            using (var radar = new RadarWindow())
+            {
+                RadarHandler handler = SharedModuleManager.RadarHandler;
+                radar.Transmit();
+                radar.Click("MainPanel", "btnGoToRangeBearingPanel");
+                radar.Click("RangeBearingPanel", "btnGoToVRMEBL1Panel");
+                radar.Choose("VRMEBL1Panel", "btnVRMEBL1", "On");
+                radar.Click("MainPanel", "btnGoToGuardZonesPanel");
+                handler.SetGuardZone(0, 0, 926, 1852, 0, 600);
+                handler.SetGuardZone(1, 0, 1000, 2000, 3300, 400);
+                handler.GZ1On = 1;
+                handler.GZ2On = 1;
+
+                radar.Drag(At(radar, 25, 1400), At(radar, 225, 1000));
+                radar.Drag(At(radar, 135, radar.Canvas.VRM1DistanceInM), At(radar, 135, 3000));
+                Assert.InRange(radar.Canvas.VRM1DistanceInM, 2900, 3100);
+            }
+        }
+
         [Theory]
         [InlineData("btnAdjustRange", 9000, 9950, 0, 600, 0, true, 3, 9978)]     // up by 0.5 % of the range, not to 1.8 times the range
-        [InlineData("btnAdjustRange", 84, 1000, 0, 600, 0, false, 5, 944)]       // down, but the inner edge stays off own ship
+        [InlineData("btnAdjustRange", 84, 1000, 0, 600, 0, false, 5, 916)]       // down to the inner edge at own ship, no further
         [InlineData("btnAdjustRange", 926, 1852, 0, 600, 1, true, 2, 1880)]      // at 1.5 NM the step is 14 m
         [InlineData("btnAdjustDepth", 1500, 1852, 0, 600, 0, false, 5, 296)]     // not down to ten steps
         [InlineData("btnAdjustDepth", 100, 1852, 0, 600, 0, true, 5, 1808)]      // not up to the range less a step

@@ -19,17 +19,20 @@ namespace Radar.Tests
         }
 
         [Fact]
-        public void LimitedValueStopsBeforeItsLimits()
+        public void LimitedValueStopsAtItsLimits()
         {
             var v = new UpDownValue(0, 5, 0, 20) { Limited = true };
             v.PreservedValue = 10;
             v.Up();
-            Assert.Equal(15, v.Value);
             v.Up();
-            Assert.Equal(15, v.Value);
+            Assert.Equal(20, v.Value);
+            v.Up();
+            Assert.Equal(20, v.Value);
             v.PreservedValue = 5;
             v.Down();
-            Assert.Equal(5, v.Value);
+            Assert.Equal(0, v.Value);
+            v.Down();
+            Assert.Equal(0, v.Value);
         }
 
         [Fact]

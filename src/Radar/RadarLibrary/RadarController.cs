@@ -293,7 +293,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                 case MotionEnum.True:
                     _pane.ApplicationMenu.GetButton("OrientationPanel", "btnResetTMPosition").State = ButtonState.Normal;
                     _pane.ApplicationMenu.GetButton("OrientationPanel", "btnMotionMode").AdditionalButtonText = LT.Get("True");
-                    _pane.ApplicationMenu.GetButton("OrientationPanel", "btnGoToSetOffsetPanel").State = ButtonState.Normal;
+                    _pane.ApplicationMenu.GetButton("OrientationPanel", "btnGoToSetOffsetPanel").State = ButtonState.Disabled;
                     break;
                 default:
                     _pane.ApplicationMenu.GetButton("OrientationPanel", "btnResetTMPosition").State = ButtonState.Disabled;

@@ -25,6 +25,7 @@ namespace Torrimex.Obdatra.Applications.Radar
         public UpDownValue(int preserved, int fraction, int min, int max)
         {
             this._PreservedValue = preserved;
+            this._Value = preserved;
             this._Max = max;
             this._Min = min;
             this._Fraction = fraction;
@@ -122,7 +123,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             int val = this._Value - this._Fraction;
             if (this._IsLimited)
             {
-                if (val > this.Min) this._Value = val;
+                if (val >= this.Min) this._Value = val;
             }
             else
             {
@@ -136,7 +137,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             int val = this._Value + this._Fraction;
             if (this._IsLimited)
             {
-                if (val < this.Max) this._Value = val;
+                if (val <= this.Max) this._Value = val;
             }
             else
             {

@@ -303,7 +303,8 @@ namespace Torrimex.Obdatra.Applications.Radar
             {
                 lock(this._Canvas)
                 {
-                    return this._Canvas.ShowTargetHistory;
+                    Layer layer = this._Canvas.GetLayer(RadarLayerEnum.History.ToString());
+                    return layer != null && layer.Enabled;
                 }
             }
             set

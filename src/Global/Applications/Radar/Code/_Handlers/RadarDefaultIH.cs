@@ -332,6 +332,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                 this.Canvas.Redraw();
                 return true;
             }
+            _Intersected = false;
             return base.MouseDown(sender, ev, ref sticky);
         }
 

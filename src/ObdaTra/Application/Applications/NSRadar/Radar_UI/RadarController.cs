@@ -127,11 +127,11 @@ namespace Torrimex.Obdatra.Applications.Radar
       _GZ2Range.Fraction = fraction;
       _GZ2Depth.Limited = true;
       _GZ1Depth.Limited = true;
-      _GZ1Depth.Min = 10 * fraction;      // GZ depth of zone has to be greatter than 10*zoneRangeResolution.
+      _GZ1Depth.Min = 10 * fraction;      // GZ depth of zone has to be at least 10*zoneRangeResolution.
       _GZ1Depth.Max = Convert.ToInt32(1.8 * rangeValue);
       _GZ1Depth.Fraction = fraction;
 
-      _GZ2Depth.Min = 10 * fraction;      // GZ depth of zone has to be greatter than 10*zoneRangeResolution.
+      _GZ2Depth.Min = 10 * fraction;      // GZ depth of zone has to be at least 10*zoneRangeResolution.
       _GZ2Depth.Max = Convert.ToInt32(1.8 * rangeValue);
       _GZ2Depth.Fraction = fraction;
     }
@@ -559,7 +559,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
       if (button == null)
         return;
-      _GZ1Depth.Min = 10 * _GZ1Range.Fraction;      // GZ depth of zone has to be greatter than 10*zoneRangeResolution.
+      _GZ1Depth.Min = 10 * _GZ1Range.Fraction;      // GZ depth of zone has to be at least 10*zoneRangeResolution.
       _GZ1Depth.Max = _GZ1Range.Value - _GZ1Range.Fraction;
 
       if (button.DomainData.StartsWith("UP")) { _GZ1Depth.Up(); }
