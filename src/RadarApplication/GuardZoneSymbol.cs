@@ -263,6 +263,8 @@ namespace Torrimex.Obdatra.Applications.Radar
             double tmpOuter = (up ? _GZ.Outer + dir : _GZ.Outer - dir);
             if (tmpOuter <= innerLimit)
                 tmpOuter = innerLimit;
+            if (tmpOuter < delta)
+                tmpOuter = delta;
 
             _GZ.Outer = tmpOuter;
             _GZ.Inner = (_GZ.Outer - delta);//preserve trapezoid width when relocating
@@ -282,7 +284,7 @@ namespace Torrimex.Obdatra.Applications.Radar
         {
             if (!up)//down
             {
-                if (Math.Abs(_GZ.Width) > 2)
+                if (Math.Abs(_GZ.Width) < (360-3))
                 {
                     _GZ.Bearing -= 1.0;
                     _GZ.Width += 2.0;
@@ -290,7 +292,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             }
             else//up
             {
-                if (Math.Abs(_GZ.Width) < (360-3))
+                if (Math.Abs(_GZ.Width) > 2)
                 {
                     _GZ.Bearing += 1.0;
                     _GZ.Width -= 2.0;
@@ -603,7 +605,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                         oR = 1;
                     double sweep =
                         (_GZ.NorthRelative == 1) ?
-                        _GZ.Bearing + _GZ.Width / 2 - 90.0 :
+                        _GZ.Bearing + _GZ.Width / 2 - _Canvas.Azimuth.InDeg - 90.0 :
                         _GZ.Bearing + _GZ.Width / 2 + (_vInfo.VesselHeading.InDeg - _Canvas.Azimuth.InDeg) - 90.0;
                     double angle = -Math.Abs(_GZ.Width);
 
@@ -658,6 +660,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
                 g.Graphics.FillPath(g.Brush, path);
                 g.Graphics.DrawPath(g.Pen, path);
+                path.Dispose();
             
                 Angle ab = _GZ.NorthRelative == (int)GuardZoneAngleMode.NorthRelative ? 
                     Angle.Deg(_GZ.Bearing) : 

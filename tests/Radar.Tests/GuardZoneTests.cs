@@ -137,6 +137,42 @@ namespace Radar.Tests
             }
         }
 
+        [Fact]
+        public void SteppingAZoneKeepsItsWidthAndInnerEdgeWithinLimits()
+        {
+            using (RadarWindow radar = OpenGuardZones())
+            {
+                SharedModuleManager.RadarHandler.SetGuardZone(0, 0, 100, 600, 0, 3560);
+                radar.Click("MonitorZonesPanel", "btnGoToSetupZone1Panel");
+                GuardZoneListSymbol zones = radar.Shape<GuardZoneListSymbol>("GuardZones");
+                RadarGuardZone zone = zones.GetGuardZone(0);
+
+                for (int i = 0; i < 3; i++) zones.SetWidth(false);
+                Assert.Equal(358.0, zone.Width);
+                for (int i = 0; i < 200; i++) zones.SetWidth(true);
+                Assert.Equal(2.0, zone.Width);
+                for (int i = 0; i < 200; i++) zones.SetOuter(false);
+                Assert.Equal(new[] { 0.0, 500.0 }, new[] { zone.Inner, zone.Outer });
+            }
+        }
+
+        [Fact]
+        public void ANorthRelativeZoneIsDrawnAtItsTrueBearingHeadUp()
+        {
+            using (RadarWindow radar = OpenGuardZones())
+            {
+                radar.Choose("OrientationPanel", "btnOrientation", "HeadUp");
+                SharedModuleManager.RadarHandler.SetGuardZone(0, 1, 926, 1852, 0, 600);
+                SharedModuleManager.RadarHandler.GZ1On = 1;
+                GuardZoneSymbol zone = radar.Shape<GuardZoneListSymbol>("GuardZones").GetGuardZoneSymbol(0);
+                using (var path = zone.GetGuardPath((RadarGlobeContext)radar.Canvas.GetContext()))
+                {
+                    Assert.True(path.IsVisible(At(radar, 0, 1400)));
+                    Assert.False(path.IsVisible(At(radar, 45, 1400)));
+                }
+            }
+        }
+
         [Theory]
         [InlineData("btnAdjustRange", 9000, 9950, 0, 600, 0, true, 3, 9978)]     // up by 0.5 % of the range, not to 1.8 times the range
         [InlineData("btnAdjustRange", 84, 1000, 0, 600, 0, false, 5, 916)]       // down to the inner edge at own ship, no further

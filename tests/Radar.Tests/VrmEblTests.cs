@@ -124,6 +124,18 @@ namespace Radar.Tests
             }
         }
 
+        [Fact]
+        public void ASymbolGivenAnotherNumberReadsThatMarkersFlags()
+        {
+            using (var radar = new RadarWindow())
+            {
+                radar.Canvas.EBLVRM1DetailsOn = true;
+                radar.Canvas.EBLVRM2DetailsOn = false;
+                var symbol = new VRMEBLSymbol(1, radar.Canvas) { Number = 2 };
+                Assert.False(symbol.IsDataShowed);
+            }
+        }
+
         [Theory]
         [InlineData(1, 0, false, 359, "359°")]
         [InlineData(2, 359, true, 0, "000°")]

@@ -84,6 +84,8 @@ namespace Torrimex.Obdatra.Applications.Radar
 			path.AddPolygon(_Inside);
 			path.Transform(mx);
 			g.Graphics.DrawPath(g.Pen, path);
+			path.Dispose();
+			mx.Dispose();
 		}
 	}
 }

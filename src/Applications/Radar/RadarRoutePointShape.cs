@@ -111,10 +111,12 @@ namespace Torrimex.Obdatra.Applications.Radar
 						var rc = _RouteShape.Canvas as RadarCanvas;
 						GlobePoint myPos = rc == null ? SharedModuleManager.VoyageHandler.Position : rc.VesselPosition;
 						g.Pen = g.GetSharedPen(PenColorEnum.RadarVesselPenIndex);
+						float vesselPenWidth = g.Pen.Width;
 						g.Pen.Width = 6f;
 						g.Brush = null;
 						g.DrawCircle(Position, Convert.ToInt32(14));
 						g.DrawLine(Position, myPos, -1);
+						g.Pen.Width = vesselPenWidth;
 
 						g.Pen = g.GetSharedPen(PenColorEnum.RadarActiveWaypointPenForShipIndex);
 						g.Brush = null;

@@ -179,6 +179,10 @@ namespace Torrimex.Obdatra.Applications.Radar
 					PointF pnt = new PointF(6.0f, 6.0f);
 					SizeF sz = new SizeF((gc.Size.Width > 12) ? gc.Size.Width - 12 : 0, 18);
 					RectangleF rec = new RectangleF(pnt, sz);
+					if (_Path != null)
+					{
+						_Path.Dispose();
+					}
 					_Path = FindPath(rec, 10);
 					if (Border == true)
 					{

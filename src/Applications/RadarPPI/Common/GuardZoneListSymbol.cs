@@ -57,6 +57,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             {
                 if (p1.IsVisible(point) && p2.IsVisible(point))
                 {
+                    if (_IntersectionPath != null) _IntersectionPath.Dispose();
                     _IntersectionPath = new Region(p1);
                     _IntersectionPath.Intersect(p2);
                     _Intersected = true;
@@ -65,6 +66,11 @@ namespace Torrimex.Obdatra.Applications.Radar
             catch
             {
                 return false;
+            }
+            finally
+            {
+                p1.Dispose();
+                p2.Dispose();
             }
 
             return _Intersected;
@@ -281,7 +287,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             }
             set
             {
-                _IsDraggable = true;
+                _IsDraggable = value;
             }
         }
         #endregion

@@ -57,6 +57,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
             SizeF countSize = g.Graphics.MeasureString(_Count.ToString(), g.Font);
             g.Graphics.DrawString(_Count.ToString(), g.Font, g.Brush, 5, g.Graphics.VisibleClipBounds.Bottom - countSize.Height, StringFormat.GenericDefault);
+            g.Font.Dispose();
             g.Restore(prev);
         }
 

@@ -109,13 +109,13 @@ namespace Torrimex.Obdatra.Applications.Radar
                         break;
                     case DisplayTextEnum.Left:
                         foreach (PointF point in points)
-                            if (point.X > pointStart.X)
+                            if (point.X < pointStart.X)
                                 pointStart.X = point.X;
                         pointStart.Y = centerDev.Y;
                         break;
                     case DisplayTextEnum.Reight:
                         foreach (PointF point in points)
-                            if (point.X < pointStart.X)
+                            if (point.X > pointStart.X)
                                 pointStart.X = point.X;
                         pointStart.Y = centerDev.Y;
                         break;
@@ -146,6 +146,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             GraphicsPath shape = SetPath(g, center);
             g.Graphics.DrawPath(g.Pen, shape);
             g.Graphics.FillPath(g.Brush, shape);
+            g.Brush.Dispose();
 
             if (_DisplayText)
             {
@@ -153,7 +154,10 @@ namespace Torrimex.Obdatra.Applications.Radar
                 g.Brush = new SolidBrush(_Color);
                 PointF textPoint = GetTextPoint(g, shape, center);
                 g.Graphics.DrawString(Label, g.Font, g.Brush, textPoint, StringFormat.GenericDefault);
+                g.Brush.Dispose();
             }
+            g.Pen.Dispose();
+            shape.Dispose();
 
             g.Restore(prev);
         }

@@ -155,8 +155,8 @@ namespace Torrimex.Obdatra.Applications.Radar
             IGraphicsSettings prev = g.Save();
 
             RadarHandler active = SharedModuleManager.RadarHandler;
-            Status = active.Status;
             _NoSpokes = active.NoSpokesData;
+            Status = active.Status;
             if (_Status == RadarStatusEnum.Ready && !_NoSpokes)
             {
                 return;
@@ -174,6 +174,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
             g.Brush = g.GetSharedBrush(SharedGraphicalAttributes.RadarWarnings);
             g.Graphics.DrawString(Label, g.Font, g.Brush, start.X, start.Y, StringFormat.GenericDefault);
+            g.Font.Dispose();
             g.Restore(prev);
         }
 

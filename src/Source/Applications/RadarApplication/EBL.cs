@@ -285,7 +285,8 @@ namespace Torrimex.Obdatra.Applications.Radar
 			Angle c = gc.Course(_Center, p); c.To180();
 			Angle lc = (_Canvas.EBLRef == EBLReferenceEnum.Double) ? (Angle.Deg(EBLAngle + _Canvas.VesselHeading.InDeg)) : (Angle.Deg(EBLAngle));
 			lc.To180();
-			return (Math.Abs(c.InDeg - lc.InDeg) < 10);
+			Angle d = c - lc; d.To180();
+			return (Math.Abs(d.InDeg) < 10);
 		}
         
         public EBLReferenceEnum EBLRef
@@ -425,6 +426,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 		{
             set
             {
+                _Number = value;
                 _EBL.Number = value;
                 _VRM.Number = value;
             }
