@@ -169,6 +169,28 @@ namespace Radar.Tests
             }
         }
 
+        /// <summary>Course-up puts the heading (45°) just left of the top; own ship has passed the centre once it is left of it.</summary>
+        [Fact]
+        public void InTrueMotionTheCentreMovesAheadOnceOwnShipHasPassedIt()
+        {
+            using (var radar = new RadarWindow())
+            {
+                radar.Transmit();
+                RadarCanvas canvas = radar.Canvas;
+                canvas.Orientation = OrientationEnum.CourseUp;
+                canvas.MotionMode = MotionEnum.True;
+                canvas.PositionMode = PositionEnum.LookAhead;
+                RadarWindow.Pump();
+                IGlobeCalc calc = GlobeCalc.Instance(Curve.Rhumb);
+                double between = (canvas.Range * 0.2 + canvas.Height / 4.0 / canvas.Resolution) / 2;
+
+                canvas.Center = calc.Travel(canvas.VesselPosition, Angle.Deg(canvas.Azimuth.InDeg + 45), Distance.Meters(between));
+                RadarWindow.Pump();
+
+                Assert.InRange(calc.Course(canvas.VesselPosition, canvas.Center).InDeg, canvas.VesselHeading.InDeg - 1, canvas.VesselHeading.InDeg + 1);
+            }
+        }
+
         [Theory]
         [InlineData(Keys.Left, -1, 0)]
         [InlineData(Keys.Right, 1, 0)]

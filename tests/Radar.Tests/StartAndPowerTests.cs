@@ -19,9 +19,15 @@ namespace Radar.Tests
         [Fact]
         public void StartShowsTheCanvasTheStatusBarAndTheMainMenu()
         {
+            RadarCanvas canvas;
             using (var radar = new RadarWindow())
             {
                 radar.Choose("MainPanel", "btnRadarOnOff", "StandBy");
+                canvas = radar.Canvas;
+                System.Drawing.Point middle = canvas.GetContext().ToDev(canvas.Center);
+                System.Drawing.Point ship = canvas.GetContext().ToDev(canvas.VesselPosition);
+                Assert.InRange(ship.X - middle.X, -2, 2);
+                Assert.True(ship.Y > middle.Y + 10);
 
                 Assert.NotNull(radar.Shape<CenterSymbol>("Common"));
                 Assert.True(radar.Shape<HeadingSymbol>("Common").On);
@@ -31,6 +37,7 @@ namespace Radar.Tests
                 Assert.StartsWith("Range", radar.StatusPanel(0));
                 Assert.Contains("StandBy", radar.StatusPanel(4));
             }
+            Assert.True(canvas.IsDisposed);
         }
 
         [Fact]

@@ -94,6 +94,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             GraphicsPath gp = new GraphicsPath();
             gp.AddEllipse(vesselPos.X, vesselPos.Y, stdSizeInPixel, stdSizeInPixel);
             base.Graphics.SetClip(gp, CombineMode.Replace);
+            gp.Dispose();
         }
 
         public void SetPPIFrameClip()
@@ -104,6 +105,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             //create a small globe and exclude it
             GraphicsPath gp = GetSmallPPIGraphicsPath(0.95); //95% << 100%
             base.Graphics.SetClip(gp, CombineMode.Exclude);
+            gp.Dispose();
         }
 
 
@@ -124,6 +126,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 			GraphicsPath gp = new GraphicsPath();
             gp.AddEllipse(vesselPos.X + 40, vesselPos.Y + 40, stdSizeInPixel - 80, stdSizeInPixel - 80);
             base.Graphics.SetClip(gp, CombineMode.Exclude);
+            gp.Dispose();
         }
 
         public void SetStatusBarClip()

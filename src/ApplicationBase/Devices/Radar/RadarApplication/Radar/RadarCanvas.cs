@@ -465,6 +465,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                     northDeg.To360();
 
                     double quadrant = (azDeg.InDeg - northDeg.InDeg);
+                    if (quadrant < 0) quadrant += 360;
 
                     if ((quadrant >= 0) && (quadrant < 90))
                     {
@@ -483,14 +484,14 @@ namespace Torrimex.Obdatra.Applications.Radar
                     if ((quadrant >= 180) && (quadrant < 270))
                     {
                         // south
-                        if (ownShip.X < centerPoint.X) return true;
+                        if (ownShip.Y > centerPoint.Y) return true;
                         return false;
                     }
                     else
                     if ((quadrant >= 220) && (quadrant < 360))
                     {
                         // west
-                        if (ownShip.Y < centerPoint.Y) return true;
+                        if (ownShip.X < centerPoint.X) return true;
                         return false;
                     }
                 }
@@ -721,7 +722,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             this.InitGlobeContext();
             this.InitPPI();
             this.InitAzimuth();
-            this.ResetCenter();
+            this.Center = this.ResetCenter();
 
             this.UpdateInterval = AppSettingsHelper.ChartRedrawParameter;
         }
@@ -798,7 +799,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 					_PPI.ClearBuffers();
 				}
 
-				this.ResetCenter();
+				this.Center = this.ResetCenter();
 			}
 
             base.Invalidate();
@@ -996,9 +997,13 @@ namespace Torrimex.Obdatra.Applications.Radar
 		{
             if (_PPI != null)
             { 
-                if (_PPIFullSweepEventSubscribed) return;
-                _PPIFullSweepEventSubscribed = true;
-                _PPI.FullSweepEvent += new FullSweepEventHandler(_PPI_FullSweepEvent);
+                lock (this)
+                {
+                    if (_PPIFullSweepEventSubscribed) return;
+                    _PPIFullSweepEventSubscribed = true;
+                    _PPI.FullSweepEvent -= new FullSweepEventHandler(_PPI_FullSweepEvent);
+                    _PPI.FullSweepEvent += new FullSweepEventHandler(_PPI_FullSweepEvent);
+                }
             }
 		}
 
@@ -1206,6 +1211,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                     if (_Settings != null) _Settings = null;
 				}
             }
+            base.Dispose(disposing);
         }
 
         #endregion
