@@ -182,7 +182,7 @@ namespace Radar.Tests
                 canvas.PositionMode = PositionEnum.LookAhead;
                 RadarWindow.Pump();
                 IGlobeCalc calc = GlobeCalc.Instance(Curve.Rhumb);
-                double between = (canvas.Range * 0.2 + canvas.Height / 4.0 / canvas.Resolution) / 2;
+                double between = (canvas.Range * 0.2 + LookAheadPixels(radar) / canvas.Resolution) / 2;
 
                 canvas.Center = calc.Travel(canvas.VesselPosition, Angle.Deg(canvas.Azimuth.InDeg + 45), Distance.Meters(between));
                 RadarWindow.Pump();
