@@ -169,19 +169,21 @@ namespace Radar.Tests
             }
         }
 
-        /// <summary>Course-up puts the heading (45°) just left of the top; own ship has passed the centre once it is left of it.</summary>
+        /// <summary>Course-up to a waypoint 10° right of the heading puts the heading just left of the top; own ship has passed the centre once it is left of it.</summary>
         [Fact]
         public void InTrueMotionTheCentreMovesAheadOnceOwnShipHasPassedIt()
         {
             using (var radar = new RadarWindow())
             {
+                VoyageHandler ship = SharedModuleManager.VoyageHandler;
+                IGlobeCalc calc = GlobeCalc.Instance(Curve.Rhumb);
+                ship.GoTo(new UserObject(calc.Travel(ship.Position, Angle.Deg(ship.Heading.InDeg + 10), Distance.Meters(5000)), "Ahead", UserObjectFlag.None, default(UserObjectFlags)));
                 radar.Transmit();
                 RadarCanvas canvas = radar.Canvas;
                 canvas.Orientation = OrientationEnum.CourseUp;
                 canvas.MotionMode = MotionEnum.True;
                 canvas.PositionMode = PositionEnum.LookAhead;
                 RadarWindow.Pump();
-                IGlobeCalc calc = GlobeCalc.Instance(Curve.Rhumb);
                 double between = (canvas.Range * 0.2 + LookAheadPixels(radar) / canvas.Resolution) / 2;
 
                 canvas.Center = calc.Travel(canvas.VesselPosition, Angle.Deg(canvas.Azimuth.InDeg + 45), Distance.Meters(between));
