@@ -177,7 +177,9 @@ namespace Radar.Tests
             {
                 VoyageHandler ship = SharedModuleManager.VoyageHandler;
                 IGlobeCalc calc = GlobeCalc.Instance(Curve.Rhumb);
-                ship.GoTo(new UserObject(calc.Travel(ship.Position, Angle.Deg(ship.Heading.InDeg + 10), Distance.Meters(5000)), "Ahead", UserObjectFlag.None, default(UserObjectFlags)));
+                Guid ahead = SharedModuleManager.UserObjectHandler.Create(calc.Travel(ship.Position, Angle.Deg(ship.Heading.InDeg + 10), Distance.Meters(5000)),
+                    "Ahead", null, SpecialUserObject.None, null, ZoneFlags.None, UserObjectFlags.ShowSymbol, true);
+                ship.GoTo(SharedModuleManager.UserObjectHandler.UserObject(ahead));
                 radar.Transmit();
                 RadarCanvas canvas = radar.Canvas;
                 canvas.Orientation = OrientationEnum.CourseUp;
