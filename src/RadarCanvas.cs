@@ -58,11 +58,11 @@ namespace Torrimex.Obdatra.Applications.Radar
 
                 if (_Settings.RangeLocal != range)
                 {
-                    double oldRange = (double)range / _Settings.RangeLocal;
+                    double rangeRatio = (double)range / _Settings.RangeLocal;
 
-                    _Settings.PPIOffsetDistanceInM *= oldRange;
-                    _Settings.VRM1DistanceInM *= oldRange;
-                    _Settings.VRM2DistanceInM *= oldRange;
+                    _Settings.PPIOffsetDistanceInM *= rangeRatio;
+                    _Settings.VRM1DistanceInM *= rangeRatio;
+                    _Settings.VRM2DistanceInM *= rangeRatio;
 
                     _Settings.RangeLocal = range;
                 }
@@ -89,11 +89,11 @@ namespace Torrimex.Obdatra.Applications.Radar
             InitOffsetSettings();
 
             _LookAheadFactor = (GlobalProperties.Instance.NavigationLookAheadDistance !=0) ?
-                               Convert.ToDouble(GlobalProperties.Instance.NavigationLookAheadDistance/100.0) :
+                               GlobalProperties.Instance.NavigationLookAheadDistance/100.0 :
 								Convert.ToDouble(System.Configuration.ConfigurationManager.AppSettings["RadarLookAheadFactor"])/100.0;
 
 			_CenterFactor = (GlobalProperties.Instance.NavigationCenterCircleToUpdate!= 0) ?
-							Convert.ToDouble(GlobalProperties.Instance.NavigationCenterCircleToUpdate/100.0) :
+							GlobalProperties.Instance.NavigationCenterCircleToUpdate/100.0 :
                             Convert.ToDouble(System.Configuration.ConfigurationManager.AppSettings["RadarCenterFactor"]) / 100.0;
         }
 
@@ -102,7 +102,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 			lock(this)
 			{
 				_GdiContext = new RadarGlobeContext(this.CreateGraphics(), this);
-				((GdiContext)_GdiContext).Size = this.Size;
+				_GdiContext.Size = this.Size;
 				_GdiContext.Center = new GlobePoint(new Angle(37, 2.009, false), new Angle(174, 40.876, true));
 				SetMeterPerPixel();
 			}
@@ -326,11 +326,10 @@ namespace Torrimex.Obdatra.Applications.Radar
             }
 
             double deltaAzimuth = azimuth.InDeg - _GdiContext.Azimuth.InDeg;
-            double PPIOffsetAngle = PPIOffsetAngleInDeg;
 
             if (deltaAzimuth != 0)
             {
-                PPIOffsetAngleInDeg = PPIOffsetAngle + deltaAzimuth;
+                PPIOffsetAngleInDeg += deltaAzimuth;
                 Azimuth = azimuth;
             }
         }
@@ -342,7 +341,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 				GlobePoint c = _GdiContext.Center;
 				double oldResolution = Resolution;
 
-                ((GdiContext)_GdiContext).Size = this.Size;
+                _GdiContext.Size = this.Size;
 
                 SetMeterPerPixel();
 
@@ -427,8 +426,8 @@ namespace Torrimex.Obdatra.Applications.Radar
                 Distance distanceOwnShip2Center = gc.Length(_VesselPosition, Center);
                 double distance = Math.Abs(distanceOwnShip2Center.InMeters);
 
-                Point ownShip = ((GdiContext)_GdiContext).ToDev(_VesselPosition);
-                Point centerPoint = ((GdiContext)_GdiContext).ToDev(Center);
+                Point ownShip = _GdiContext.ToDev(_VesselPosition);
+                Point centerPoint = _GdiContext.ToDev(Center);
 
                 // make sure ownship is in view first
                 if (!ClientRectangle.Contains(ownShip))
@@ -458,13 +457,13 @@ namespace Torrimex.Obdatra.Applications.Radar
                         return true;
                     }
 
-					Angle azDeg = _VesselHeading;
-                    Angle northDeg = Azimuth;
+					Angle heading = _VesselHeading;
+                    Angle azimuth = Azimuth;
 
-                    azDeg.To360();
-                    northDeg.To360();
+                    heading.To360();
+                    azimuth.To360();
 
-                    double quadrant = (azDeg.InDeg - northDeg.InDeg);
+                    double quadrant = (heading.InDeg - azimuth.InDeg);
                     if (quadrant < 0) quadrant += 360;
 
                     if ((quadrant >= 0) && (quadrant < 90))
@@ -513,31 +512,25 @@ namespace Torrimex.Obdatra.Applications.Radar
             int height = (this.Height);
             int width = (this.Width);
 
-            Angle vesselDeg = _VesselHeading;
-            double _lookAheadFactor = _LookAheadFactor;
 
             double y = height / 2.0;
             double x = width / 2.0;
 			               
-            Angle deltaAz = vesselDeg - Azimuth;
+            Angle deltaAz = _VesselHeading - Azimuth;
             double rad = System.Math.PI * (deltaAz.InDeg) / 180.0;         
 			
-            double mag_y =  y * _lookAheadFactor;
-            double mag_x = x * _lookAheadFactor;
+            double mag_y =  y * _LookAheadFactor;
+            double mag_x = x * _LookAheadFactor;
 
             int dy = (int)(mag_y * Math.Cos(rad));
             int dx = (int)(mag_x * Math.Sin(rad));
 
-            double distDeg = Math.Sqrt(dx*dx + dy*dy)/this.Resolution;
-
-            return distDeg;
+            return Math.Sqrt(dx*dx + dy*dy)/this.Resolution;
         }
 
         double GetCenterRadius()
         {
-            double distDeg = _Range * _RangeFactor * _CenterFactor;
-
-            return distDeg;
+            return _Range * _RangeFactor * _CenterFactor;
         }
 
         GlobePoint ResetCenter()
@@ -600,7 +593,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
             // find the distance from vessel to center
 
-            double radiusCenter = GetLookAheadRadius();
+            double radiusLookAhead = GetLookAheadRadius();
             
             if (_Settings.MotionMode == MotionEnum.Sea)
             {
@@ -612,9 +605,9 @@ namespace Torrimex.Obdatra.Applications.Radar
 
                     case PositionEnum.Center:
                         if (_Settings.Orientation == OrientationEnum.Heading)
-                            position = gc.Travel(_VesselPosition, Azimuth, Distance.Meters(radiusCenter));
+                            position = gc.Travel(_VesselPosition, Azimuth, Distance.Meters(radiusLookAhead));
                         else
-                            position = gc.Travel(_VesselPosition, _VesselHeading, Distance.Meters(radiusCenter));
+                            position = gc.Travel(_VesselPosition, _VesselHeading, Distance.Meters(radiusLookAhead));
                         break;
 
                     case PositionEnum.Offset:
@@ -636,7 +629,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                     }
                     else
                     {
-                        position = gc.Travel(_VesselPosition, _VesselHeading, Distance.Meters(radiusCenter));
+                        position = gc.Travel(_VesselPosition, _VesselHeading, Distance.Meters(radiusLookAhead));
                     }
                 }
             }
@@ -667,12 +660,12 @@ namespace Torrimex.Obdatra.Applications.Radar
             }
         }
 
-        void PPIPan(GlobePoint old, GlobePoint n)
+        void PPIPan(GlobePoint oldCenter, GlobePoint newCenter)
         {
             if (_PPI != null)
             { 
-                Point oldDXY = ((GdiContext)_GdiContext).ToDev(old);
-                Point nDXY   = ((GdiContext)_GdiContext).ToDev(n);
+                Point oldDXY = _GdiContext.ToDev(oldCenter);
+                Point nDXY   = _GdiContext.ToDev(newCenter);
 
                 if (!oldDXY.Equals(nDXY))                 
                     _PPI.Pan(oldDXY.X - nDXY.X, oldDXY.Y - nDXY.Y);
@@ -942,12 +935,12 @@ namespace Torrimex.Obdatra.Applications.Radar
 
         public void CenterCircleToUpdateChanged(int pct)
         {
-            _CenterFactor = Convert.ToDouble(pct/100.0);
+            _CenterFactor = pct/100.0;
         }
 
         public void OnLookAheadDistance(int pct)
         {
-            _LookAheadFactor = Convert.ToDouble(pct/100.0);
+            _LookAheadFactor = pct/100.0;
         }
 
         public void InstrumentedRangeLookChanged(bool inside)
@@ -1089,7 +1082,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 				OnMotionChanged(this, new EventArgs());
 			}
 
-			GlobePoint converPos = ((GdiContext)_GdiContext).ToGlobe(pos);
+			GlobePoint converPos = _GdiContext.ToGlobe(pos);
             if (ChangeOffset(converPos)) Redraw();
 			PositionMode = PositionEnum.Offset;
 		}
@@ -1112,7 +1105,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
 		public override IGlobeContext GetContext()
 		{
-			return (IGlobeContext)_GdiContext;
+			return _GdiContext;
 		}
 		
 		public override GlobePoint Center
@@ -1725,7 +1718,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                 if (s != null)
                 {
                     Point p = s.GetPosition();
-                    return ((GdiContext)_GdiContext).ToGlobe(p);
+                    return _GdiContext.ToGlobe(p);
                 }
             }
 

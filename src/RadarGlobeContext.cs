@@ -192,9 +192,9 @@ namespace Torrimex.Obdatra.Applications.Radar
             return gp;
         }
 		
-        public GraphicsPath FindPath(Geo.GlobePoint _Pos, string _Text)
+        public GraphicsPath FindPath(Geo.GlobePoint pos, string text)
         {   
-            RectangleF rec = new RectangleF(this.ToDev(_Pos), this.Graphics.MeasureString(_Text, this.Font, new PointF(0,0), StringFormat.GenericDefault));
+            RectangleF rec = new RectangleF(this.ToDev(pos), this.Graphics.MeasureString(text, this.Font, new PointF(0,0), StringFormat.GenericDefault));
             return this.FindPath(rec, 10);
         }
         #endregion

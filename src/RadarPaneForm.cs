@@ -276,8 +276,8 @@ namespace Torrimex.Obdatra.Applications.Radar
             {
                 if (NetworkAvailabilityHandler.Instance.IsNetworkAvailable)
                 {
-                    bool keysMatch = ((AppSettingsHelper.Product == ProductCode.X1) ? keyCode == Keys.Add : keyCode == Keys.Subtract);
-                    if (keysMatch)
+                    bool isRangeDownKey = ((AppSettingsHelper.Product == ProductCode.X1) ? keyCode == Keys.Add : keyCode == Keys.Subtract);
+                    if (isRangeDownKey)
                         SharedModuleManager.RadarHandler.RangeDown();
                     else
                         SharedModuleManager.RadarHandler.RangeUp();
@@ -442,8 +442,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             switch (e.StatusBarPanel.Name)
             {
                 case "StatusPanel":
-                    bool mode = SharedModuleManager.RadarHandler.IsMARPASupported;
-                    SharedModuleManager.RadarHandler.IsMARPASupported = !mode;
+                    SharedModuleManager.RadarHandler.IsMARPASupported = !SharedModuleManager.RadarHandler.IsMARPASupported;
 
                     break;
                 case "CursorRangeBearingPanel":
