@@ -55,8 +55,8 @@ namespace Torrimex.Obdatra.Applications.Radar
             cursorBearing.To360();
 
             var northRel = number is 0
-                ? (byte)radar.GZ1NorthRel
-                : (byte)radar.GZ2NorthRel;
+                ? radar.GZ1NorthRel
+                : radar.GZ2NorthRel;
             var cursorAzimuth = northRel is 1
                 ? cursorBearing.InDeg
                 : cursorBearing.InDeg - _Canvas.VesselHeading.InDeg;

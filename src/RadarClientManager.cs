@@ -549,7 +549,7 @@ namespace Torrimex.Obdatra.Applications.Radar
         #region HandleEvents
 
         [EventHandler(typeof(LocalDurationEventArgs))]
-        void OnRadarGZEnabledChanged(int durationInSec)
+        void OnVectorDurationChanged(int durationInSec)
         {
             if (_Disposed)
                 return;
@@ -587,8 +587,8 @@ namespace Torrimex.Obdatra.Applications.Radar
             if (_Disposed)
                 return;
 
-            int mode = this.TargetTrailValue;
-            this.TargetTrailValue = mode;
+            int trailValue = this.TargetTrailValue;
+            this.TargetTrailValue = trailValue;
         }
 
         [EventHandler(typeof(LocalUnitFormatChangedEventArgs))]

@@ -22,7 +22,7 @@ namespace Torrimex.Obdatra.Applications.Radar
     {
         private static readonly string _CursorLabel = LT.Get("Cursor");
         private delegate void DelChangeStatusPanel(int panelIndex, string _value);
-        private delegate void DelCursorChangedLatLog(GlobePoint pos);
+        private delegate void DelCursorChangedLatLon(GlobePoint pos);
         private delegate void DelCursorChangedRangeBearing(Distance d, Angle b);
         private delegate void DelCursorCleared();
         private delegate void DelegateInitStatusBar();
@@ -54,9 +54,9 @@ namespace Torrimex.Obdatra.Applications.Radar
 
         public StatusController(RadarCanvas canvas, InfoStatusBar info) : base(canvas, RadarLayerEnum.CursorCapture.ToString(), false)
         {
-            bool.TryParse(System.Configuration.ConfigurationManager.AppSettings["RadarCursorCoordinateSystemLatLon"], out bool t);
+            bool.TryParse(System.Configuration.ConfigurationManager.AppSettings["RadarCursorCoordinateSystemLatLon"], out bool latLon);
 
-            _PreferedCursorEnum = t ? CursorSystemEnum.LatLon : CursorSystemEnum.VesselRangeBearing;
+            _PreferedCursorEnum = latLon ? CursorSystemEnum.LatLon : CursorSystemEnum.VesselRangeBearing;
             _CursorEnum = _PreferedCursorEnum;
 
             _Info = info;
@@ -196,7 +196,7 @@ namespace Torrimex.Obdatra.Applications.Radar
         void CursorLatLonChanged(GlobePoint pos)
         {
             SingletonApplicationContext.Invoke(
-                new DelCursorChangedLatLog(CursorLatLonChanged_OnGui), true, pos);
+                new DelCursorChangedLatLon(CursorLatLonChanged_OnGui), true, pos);
         }
 
         void CursorCleared()
@@ -214,22 +214,22 @@ namespace Torrimex.Obdatra.Applications.Radar
 
             if (l != null)
             {
-                RadarPositionMarkerSymbol r = l.FindFirst(new SearchBySymbolType(typeof(RadarPositionMarkerSymbol))) as RadarPositionMarkerSymbol;
+                RadarPositionMarkerSymbol marker = l.FindFirst(new SearchBySymbolType(typeof(RadarPositionMarkerSymbol))) as RadarPositionMarkerSymbol;
 
-                if (r != null && !r.Position.IsZero)
+                if (marker != null && !marker.Position.IsZero)
                 {
-                    GlobePoint globe = r.Position;
+                    GlobePoint markerPosition = marker.Position;
 
                     if (_CursorEnum == CursorSystemEnum.LatLon)
                     {
-                        _Info.Panels[(int)InfoPanelEnum.Cursor].Text = GetLatLonInfo(globe);
+                        _Info.Panels[(int)InfoPanelEnum.Cursor].Text = GetLatLonInfo(markerPosition);
                     }
                     else
                     {
                         Distance d;
                         Angle b;
 
-                        GetRB(globe, out d, out b);
+                        GetRB(markerPosition, out d, out b);
 
                         _Info.Panels[(int)InfoPanelEnum.Cursor].Text = GetRangeBearingInfo(d, b);
                     }
@@ -287,8 +287,8 @@ namespace Torrimex.Obdatra.Applications.Radar
             {
                 Angle angle = bearing - _Canvas.Azimuth;
                 angle.To180();
-                string hddi = angle.InDeg.ToString("000") == "000" ? string.Empty : LT.Get((angle.InDeg < 0) ? "_abbrPort" : "_abbrStbd");
-                return string.Format(NauticalFormatProvider.Instance, " {0}: {1:ns.DistanceLarge.+u[0.00]} {2}{3}{4}", _CursorLabel, dist.InMeters, Math.Abs(angle.InDeg).ToString("000"), Conversion.DegreesSymbol, hddi);
+                string side = angle.InDeg.ToString("000") == "000" ? string.Empty : LT.Get((angle.InDeg < 0) ? "_abbrPort" : "_abbrStbd");
+                return string.Format(NauticalFormatProvider.Instance, " {0}: {1:ns.DistanceLarge.+u[0.00]} {2}{3}{4}", _CursorLabel, dist.InMeters, Math.Abs(angle.InDeg).ToString("000"), Conversion.DegreesSymbol, side);
             }
             return string.Format(NauticalFormatProvider.Instance, " {0}: {1:ns.DistanceLarge.+u[0.00]} {2:ns.Bearing.Var+u[000]}", _CursorLabel, dist.InMeters, bearing.InDeg);
         }
@@ -307,13 +307,13 @@ namespace Torrimex.Obdatra.Applications.Radar
 
         private void RangeChanged(double range, bool ringsOn)
         {
-            string h = string.Format("{0} {1}", LT.Get("Range"), RangeInfo.GetStrRange(range));
-            ChangeStatusPanel((int)InfoPanelEnum.Range, h);
+            string text = string.Format("{0} {1}", LT.Get("Range"), RangeInfo.GetStrRange(range));
+            ChangeStatusPanel((int)InfoPanelEnum.Range, text);
 
             if (ringsOn)
             {
-                h = string.Format("{0}", RangeInfo.GetStrInterval(range));
-                ChangeStatusPanel((int)InfoPanelEnum.Rings, h);
+                text = string.Format("{0}", RangeInfo.GetStrInterval(range));
+                ChangeStatusPanel((int)InfoPanelEnum.Rings, text);
             }
             else
             {
@@ -396,13 +396,13 @@ namespace Torrimex.Obdatra.Applications.Radar
         {
             try
             {
-                Layer r = _Canvas.GetLayer(_Name);
+                Layer layer = _Canvas.GetLayer(_Name);
 
-                if (r == null)
+                if (layer == null)
                 {
-                    r = new Layer(_Name);
+                    layer = new Layer(_Name);
                 }
-                _Canvas.Add(r);
+                _Canvas.Add(layer);
             }
             catch (Exception ex)
             {

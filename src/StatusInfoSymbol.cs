@@ -33,26 +33,26 @@ namespace Torrimex.Obdatra.Applications.Radar
 
 			var szVectorRef = _VectorRef == VectorRefEnum.Motion ? _Motion.ToString("G") : _VectorRef.ToString("G");
 
-			var params1 = new string[_ColumnCount];
+			var columns = new string[_ColumnCount];
 			try
 			{
-				params1[0] = string.Format(" {0,-8} ", RangeInfo.GetStrRange(_Range.InMeters));
+				columns[0] = string.Format(" {0,-8} ", RangeInfo.GetStrRange(_Range.InMeters));
 
-				params1[1] = _RingsOn == true ? string.Format(" {0,-9} ", RangeInfo.GetStrInterval(_Range.InMeters)) :
+				columns[1] = _RingsOn == true ? string.Format(" {0,-9} ", RangeInfo.GetStrInterval(_Range.InMeters)) :
 					string.Format(" {0} {1} ", LT.Get("Rings"), LT.Get("Off"));
 
-				params1[2] = string.Format(" {0,-5} ", szOrientation);
-				params1[3] = string.Format(" {0}M ", LT.Get(_Motion.ToString("G")));
-				params1[4] = string.Format(" {0}V{1} ", LT.Get(szVectorRef), _Duration/60);
-				params1[5] = string.Format(" {0,-8} ", LT.Get(_Status.ToString("G")));
-				params1[6] = string.Format(NauticalFormatProvider.Instance,
+				columns[2] = string.Format(" {0,-5} ", szOrientation);
+				columns[3] = string.Format(" {0}M ", LT.Get(_Motion.ToString("G")));
+				columns[4] = string.Format(" {0}V{1} ", LT.Get(szVectorRef), _Duration/60);
+				columns[5] = string.Format(" {0,-8} ", LT.Get(_Status.ToString("G")));
+				columns[6] = string.Format(NauticalFormatProvider.Instance,
 					" {0:ns.Distance.+u[#0.##]} {1:ns.Bearing.Var+u[#0.#]} ", _CursorRange.InMeters, _CursorBearing.InDeg);
 			}
 			catch(Exception x)
 			{
 				ExceptionManager.Publish(x);
 			}
-			return params1;
+			return columns;
 		}
 		public MotionEnum Motion
 		{
@@ -124,9 +124,9 @@ namespace Torrimex.Obdatra.Applications.Radar
 			GraphicsPath Path = new GraphicsPath();
 			try
 			{
-				SizeF szfRoutedMapItem = new SizeF(rec.Width, rec.Height);
-				int inX = (int)szfRoutedMapItem.Width - delta;
-				int inY = (int)szfRoutedMapItem.Height - delta;
+				SizeF size = new SizeF(rec.Width, rec.Height);
+				int inX = (int)size.Width - delta;
+				int inY = (int)size.Height - delta;
 				Point[] points = new Point[4];
 				points[0] = new Point(Convert.ToInt32(rec.X), Convert.ToInt32(rec.Y));
 				points[0].X = points[0].X + 5;

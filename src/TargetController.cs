@@ -241,20 +241,20 @@ namespace Torrimex.Obdatra.Applications.Radar
             {
                 lock(this._Canvas)
                 {
-                    string flayer = RadarLayerEnum.Target.ToString();
-                    Layer layer = this._Canvas.GetLayer(flayer);
+                    string layerName = RadarLayerEnum.Target.ToString();
+                    Layer layer = this._Canvas.GetLayer(layerName);
                     if(layer == null)
                     {
-                        layer = new Layer(flayer);
+                        layer = new Layer(layerName);
                         this._Canvas.Add(layer);
                     }
                     layer.Enabled = true;
 
-                    flayer = RadarLayerEnum.History.ToString();
-                    layer = this._Canvas.GetLayer(flayer);
+                    layerName = RadarLayerEnum.History.ToString();
+                    layer = this._Canvas.GetLayer(layerName);
                     if (layer == null)
                     {
-                        layer = new UICanvas.Layer(flayer);
+                        layer = new UICanvas.Layer(layerName);
 
                         this._Canvas.Add(layer);
                     }
@@ -283,8 +283,8 @@ namespace Torrimex.Obdatra.Applications.Radar
             {
                 lock (this._Canvas)
                 {
-                    string flayer = RadarLayerEnum.Target.ToString();
-                    Layer layer = this._Canvas.GetLayer(flayer);
+                    string layerName = RadarLayerEnum.Target.ToString();
+                    Layer layer = this._Canvas.GetLayer(layerName);
                     if (layer != null)
                     {
                         layer.Enabled = value;
@@ -311,8 +311,8 @@ namespace Torrimex.Obdatra.Applications.Radar
             {
                 lock (this._Canvas)
                 {
-                    string flayer = RadarLayerEnum.History.ToString();
-                    Layer layer = this._Canvas.GetLayer(flayer);
+                    string layerName = RadarLayerEnum.History.ToString();
+                    Layer layer = this._Canvas.GetLayer(layerName);
                     if (layer != null)
                     {
                         layer.Enabled = value;

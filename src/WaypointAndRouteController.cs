@@ -147,7 +147,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 				Layer layer = GetRouteLayer();
 				Layer l;
 
-				RadarRouteShape rn = (RadarRouteShape)_Canvas.FindFirst(new SearchByRadarRouteID(id), out l);
+				RadarRouteShape routeShape = (RadarRouteShape)_Canvas.FindFirst(new SearchByRadarRouteID(id), out l);
 
 				// Currently there is no support for multiple routes.
 				switch( type )
@@ -156,9 +156,9 @@ namespace Torrimex.Obdatra.Applications.Radar
 							// if this is the current route
 						if( SharedModuleManager.VoyageHandler.CurrentRouteID == id  )
 						{
-                            if (rn != null)
+                            if (routeShape != null)
                             {
-                                RemoveRouteShape(rn, layer);
+                                RemoveRouteShape(routeShape, layer);
                             }
 
 							AddRouteShape( id, layer ); 
@@ -166,7 +166,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 						break ;
 
 					case LocalRouteEventTypeEnum.RouteAdded :
-						if( rn == null )
+						if( routeShape == null )
 						{
 							AddRouteShape(id, layer);
 						    UpdateUserObjectsOnTheRoute();
@@ -175,9 +175,9 @@ namespace Torrimex.Obdatra.Applications.Radar
 						break ;
 
 					case LocalRouteEventTypeEnum.RouteDeleted :
-						if( rn != null )
+						if( routeShape != null )
 						{
-							RemoveRouteShape(rn, layer);
+							RemoveRouteShape(routeShape, layer);
 						}
                         DeleteUserObjects();
 
@@ -199,10 +199,10 @@ namespace Torrimex.Obdatra.Applications.Radar
 
 			if(currentRouteId != Guid.Empty)
 			{
-				Route cr = SharedModuleManager.RouteHandler.Route(currentRouteId);
-				if( cr != null)
+				Route currentRoute = SharedModuleManager.RouteHandler.Route(currentRouteId);
+				if( currentRoute != null)
 				{
-					RoutePoint rp = cr.Waypoint(id);
+					RoutePoint rp = currentRoute.Waypoint(id);
 				    if (rp != null)
 				    {
 				        RoutePointRank rankTmp = SharedModuleManager.VoyageHandler.Rank(rp.ID);
@@ -212,7 +212,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 				            waypointWholeRoute = true;
 				        }
 				    }
-				    else if (cr.IsTemporary)
+				    else if (currentRoute.IsTemporary)
                     {
                         waypointWholeRoute = true;
                     }
@@ -379,11 +379,11 @@ namespace Torrimex.Obdatra.Applications.Radar
         {
             try
             {
-                RadarRouteShape rn = new RadarRouteShape(_Canvas, id, 1);
-                ly.Add(rn);
-                rn.DisplayRoute = _Canvas.ActiveRouteOn;
-                rn.DisplayAWpt = _Canvas.ActiveWaypointOn;
-                rn.DisplayDetails = _Canvas.ActiveRouteDetailsOn;
+                RadarRouteShape routeShape = new RadarRouteShape(_Canvas, id, 1);
+                ly.Add(routeShape);
+                routeShape.DisplayRoute = _Canvas.ActiveRouteOn;
+                routeShape.DisplayAWpt = _Canvas.ActiveWaypointOn;
+                routeShape.DisplayDetails = _Canvas.ActiveRouteDetailsOn;
                 Route r = SharedModuleManager.RouteHandler.Route(id);
 
                 int len = r.Count;
@@ -391,9 +391,9 @@ namespace Torrimex.Obdatra.Applications.Radar
                 {
                     RoutePoint rp = r.Point(i);
 
-                    RadarRoutePointShape rprs = new RadarRoutePointShape(rn, rp.Position);
+                    RadarRoutePointShape rprs = new RadarRoutePointShape(routeShape, rp.Position);
                     rprs.RoutePointID = rp.ID;
-                    rn.Append(rprs);
+                    routeShape.Append(rprs);
                     ly.Add(rprs);
                 }
             }
