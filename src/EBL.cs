@@ -650,8 +650,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             if (!On)
                 return;
 
-            GlobePoint p =_Canvas.VesselPosition;
-            PositionChanged(p);
+            PositionChanged(_Canvas.VesselPosition);
             
             _EBL.Draw(g);
             _VRM.Draw(g);

@@ -15,14 +15,14 @@ namespace Torrimex.Obdatra.Applications.Radar
     {
         Canvas _Canvas; 
         GuardZoneSelection _Current;
-        Region _IntersectionPath;
+        Region _IntersectionRegion;
         List<GuardZoneSymbol> _List;
         bool _Intersected;
 
         public void ClearIntersection()
         {
             _Intersected = false;
-            _IntersectionPath = null;            
+            _IntersectionRegion = null;            
         }
 
         public bool IsIntersected
@@ -51,15 +51,15 @@ namespace Torrimex.Obdatra.Applications.Radar
 
             System.Drawing.Drawing2D.GraphicsPath p1 = _List[0].GetGuardPath(g);
             System.Drawing.Drawing2D.GraphicsPath p2 = _List[1].GetGuardPath(g);
-            Point point = (g as GdiContext).ToDev(p);
+            Point point = g.ToDev(p);
 
             try
             {
                 if (p1.IsVisible(point) && p2.IsVisible(point))
                 {
-                    if (_IntersectionPath != null) _IntersectionPath.Dispose();
-                    _IntersectionPath = new Region(p1);
-                    _IntersectionPath.Intersect(p2);
+                    if (_IntersectionRegion != null) _IntersectionRegion.Dispose();
+                    _IntersectionRegion = new Region(p1);
+                    _IntersectionRegion.Intersect(p2);
                     _Intersected = true;
                 }
             }
@@ -231,10 +231,8 @@ namespace Torrimex.Obdatra.Applications.Radar
             _Current = GuardZoneSelection.GZ1;            
             _Canvas = canvas;
             _List = new List<GuardZoneSymbol>();
-            GuardZoneSymbol t = new GuardZoneSymbol(canvas, 0);
-            _List.Add(t);
-            GuardZoneSymbol t2 = new GuardZoneSymbol(canvas, 1);
-            _List.Add(t2);
+            _List.Add(new GuardZoneSymbol(canvas, 0));
+            _List.Add(new GuardZoneSymbol(canvas, 1));
         }
 
         public override bool Contains(Torrimex.Obdatra.Geo.IGlobeContext g, Torrimex.Obdatra.Geo.GlobePoint p)
@@ -269,11 +267,11 @@ namespace Torrimex.Obdatra.Applications.Radar
 
             // Draw Intersection
             IGraphicsSettings save;
-            if (_Intersected && _IntersectionPath != null)
+            if (_Intersected && _IntersectionRegion != null)
             {
                 save = g.Save();
                 g.Brush = g.GetSharedBrush((int)SharedBrush.GZIntersection);
-                g.Graphics.FillRegion(g.Brush, _IntersectionPath);
+                g.Graphics.FillRegion(g.Brush, _IntersectionRegion);
                 g.Restore(save);
             }
         }

@@ -211,7 +211,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                 _GZ.NorthRelative = northRel;
                 _GZ.Inner = inner;
                 _GZ.Outer = outer;
-                _GZ.On = (on == 1);
+                _GZ.On = (on == (byte)GZStatus.ON);
             }
 
         }
@@ -534,14 +534,14 @@ namespace Torrimex.Obdatra.Applications.Radar
 
             IGlobeCalc gc = GlobeCalc.Instance(Curve.Rhumb);
 
-            Angle ab = _GZ.NorthRelative == (int)GuardZoneAngleMode.NorthRelative ? 
+            Angle midBearing = _GZ.NorthRelative == (int)GuardZoneAngleMode.NorthRelative ? 
                 Angle.Deg(_GZ.Bearing) : 
                 Angle.Deg(_GZ.Bearing + _vInfo.VesselHeading.InDeg);
 
-            ab.To360();
+            midBearing.To360();
             double halfWayDistance = _GZ.Inner + (_GZ.Outer - _GZ.Inner) / 2;
             var centerPoint = gc.Travel(_vInfo.VesselPosition,
-                                       ab, Distance.Meters(halfWayDistance));
+                                       midBearing, Distance.Meters(halfWayDistance));
             return g.InCircle(centerPoint, (int)eps, pos);
         }
 
@@ -603,22 +603,22 @@ namespace Torrimex.Obdatra.Applications.Radar
                         iR = 1;
                     if (oR < 1)
                         oR = 1;
-                    double sweep =
-                        (_GZ.NorthRelative == 1) ?
+                    double startAngle =
+                        (_GZ.NorthRelative == (int)GuardZoneAngleMode.NorthRelative) ?
                         _GZ.Bearing + _GZ.Width / 2 - _Canvas.Azimuth.InDeg - 90.0 :
                         _GZ.Bearing + _GZ.Width / 2 + (_vInfo.VesselHeading.InDeg - _Canvas.Azimuth.InDeg) - 90.0;
-                    double angle = -Math.Abs(_GZ.Width);
+                    double sweepAngle = -Math.Abs(_GZ.Width);
 
-                    Point ul = new Point(pos.X - Convert.ToInt32(oR),
+                    Point outerTopLeft = new Point(pos.X - Convert.ToInt32(oR),
                         pos.Y - Convert.ToInt32(oR));
-                    Point ui = new Point(pos.X - Convert.ToInt32(iR),
+                    Point innerTopLeft = new Point(pos.X - Convert.ToInt32(iR),
                         pos.Y - Convert.ToInt32(iR));
 
-                    path.AddPie(ul.X, ul.Y,
-                        Convert.ToInt32(oR * 2), Convert.ToInt32(oR * 2), Convert.ToSingle(sweep), Convert.ToSingle(angle));
+                    path.AddPie(outerTopLeft.X, outerTopLeft.Y,
+                        Convert.ToInt32(oR * 2), Convert.ToInt32(oR * 2), Convert.ToSingle(startAngle), Convert.ToSingle(sweepAngle));
 
-                    path.AddPie(ui.X, ui.Y,
-                        Convert.ToInt32(iR * 2), Convert.ToInt32(iR * 2), Convert.ToSingle(sweep), Convert.ToSingle(angle));
+                    path.AddPie(innerTopLeft.X, innerTopLeft.Y,
+                        Convert.ToInt32(iR * 2), Convert.ToInt32(iR * 2), Convert.ToSingle(startAngle), Convert.ToSingle(sweepAngle));
 
                     path.FillMode = FillMode.Alternate;
                 }
@@ -662,13 +662,13 @@ namespace Torrimex.Obdatra.Applications.Radar
                 g.Graphics.DrawPath(g.Pen, path);
                 path.Dispose();
             
-                Angle ab = _GZ.NorthRelative == (int)GuardZoneAngleMode.NorthRelative ? 
+                Angle midBearing = _GZ.NorthRelative == (int)GuardZoneAngleMode.NorthRelative ? 
                     Angle.Deg(_GZ.Bearing) : 
                     Angle.Deg(_GZ.Bearing + _vInfo.VesselHeading.InDeg);
-                ab.To360();
+                midBearing.To360();
                 double halfWayDistance = _GZ.Inner + (_GZ.Outer - _GZ.Inner) / 2;
                 var centerPoint = GlobeCalc.Instance(Curve.Rhumb).Travel(_vInfo.VesselPosition,
-                                           ab, Distance.Meters(halfWayDistance));
+                                           midBearing, Distance.Meters(halfWayDistance));
                 g.DrawCross(centerPoint, 10, false);
                 
                 g.Brush = null;
@@ -767,13 +767,13 @@ namespace Torrimex.Obdatra.Applications.Radar
                     }
                     break;
                 case GuardZoneSelectionEnum.Mid:
-                    Angle ab = _GZ.NorthRelative == (int)GuardZoneAngleMode.NorthRelative ? 
+                    Angle midBearing = _GZ.NorthRelative == (int)GuardZoneAngleMode.NorthRelative ? 
                         Angle.Deg(_GZ.Bearing) : 
                         Angle.Deg(_GZ.Bearing + _vInfo.VesselHeading.InDeg);
-                    ab.To360();
+                    midBearing.To360();
                     double halfWayDistance = _GZ.Inner + (_GZ.Outer - _GZ.Inner) / 2;
                     var centerPoint = GlobeCalc.Instance(Curve.Rhumb).Travel(_vInfo.VesselPosition,
-                                                ab, Distance.Meters(halfWayDistance));
+                                                midBearing, Distance.Meters(halfWayDistance));
                     g.DrawCross(centerPoint, 10, false);
                     break;
             }

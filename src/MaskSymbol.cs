@@ -80,12 +80,12 @@ namespace Torrimex.Obdatra.Applications.Radar
 
         public void OnRemove() { }
 
-        protected virtual GraphicsPath SetPath(IGlobeContext g, GlobePoint center) 
+        protected virtual GraphicsPath GetPath(IGlobeContext g, GlobePoint center) 
         {
             return null;
         }
 
-        protected virtual GlobePoint SetCenter()
+        protected virtual GlobePoint GetCenter()
         {
             return GlobePoint.Zero;
         }
@@ -142,8 +142,8 @@ namespace Torrimex.Obdatra.Applications.Radar
             g.Pen = new Pen(_Color);
             g.Brush = new SolidBrush(_BgColor);
 
-            GlobePoint center = SetCenter();
-            GraphicsPath shape = SetPath(g, center);
+            GlobePoint center = GetCenter();
+            GraphicsPath shape = GetPath(g, center);
             g.Graphics.DrawPath(g.Pen, shape);
             g.Graphics.FillPath(g.Brush, shape);
             g.Brush.Dispose();
@@ -181,7 +181,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             _DisplayText = true;
         }
 
-        override protected GraphicsPath SetPath(IGlobeContext g, GlobePoint center)
+        override protected GraphicsPath GetPath(IGlobeContext g, GlobePoint center)
         {
             GraphicsPath shape = new GraphicsPath();
 
@@ -194,7 +194,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             return shape;
         }
 
-        override protected GlobePoint SetCenter()
+        override protected GlobePoint GetCenter()
         {
             return _Canvas.Center;
         }
@@ -210,7 +210,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             _DisplayText = true;
         }
 
-        override protected GraphicsPath SetPath(IGlobeContext g, GlobePoint center)
+        override protected GraphicsPath GetPath(IGlobeContext g, GlobePoint center)
         {
             GraphicsPath shape = new GraphicsPath();
 
@@ -223,7 +223,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             return shape;
         }
 
-        override protected GlobePoint SetCenter()
+        override protected GlobePoint GetCenter()
         {
             return _Canvas.Center;
         }
@@ -239,7 +239,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             _DisplayText = true;
         }
 
-        override protected GraphicsPath SetPath(IGlobeContext g, GlobePoint center)
+        override protected GraphicsPath GetPath(IGlobeContext g, GlobePoint center)
         {
             GraphicsPath shape = new GraphicsPath();
 
@@ -255,7 +255,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             return shape;
         }
 
-        override protected GlobePoint SetCenter()
+        override protected GlobePoint GetCenter()
         {
             IGlobeCalc calc = GlobeCalc.Instance(Curve.Ellipsoid);
             Angle ahAngle = _Canvas.Azimuth;
@@ -330,14 +330,14 @@ namespace Torrimex.Obdatra.Applications.Radar
             System.Drawing.Graphics gr = g.Graphics;
             IGraphicsSettings prev = g.Save();
             
-            VoyageHandler active = SharedModuleManager.VoyageHandler;
+            VoyageHandler voyageHandler = SharedModuleManager.VoyageHandler;
 
             double azimuth = _Canvas.Azimuth.InDeg;
             string symbol = "TN";
             bool isMag = Torrimex.Obdatra.SetupProperties.GlobalProperties.Instance.PositionBearingMode == Torrimex.Obdatra.Common.BearingMode.Mag;
             if (isMag)
             {
-                azimuth = ((azimuth - active.MagneticVariation.InDeg) + 360) % 360;
+                azimuth = ((azimuth - voyageHandler.MagneticVariation.InDeg) + 360) % 360;
                 symbol = "MN";
             }
             g.Pen = _Selected ? g.GetSharedPen(SharedGraphicalAttributes.HighlightMeasurement) : g.GetSharedPen(SharedGraphicalAttributes.RadarAzimuth);
@@ -379,8 +379,8 @@ namespace Torrimex.Obdatra.Applications.Radar
                         int halfHeight = Convert.ToInt32(_SymbolHeight) >> 1;
                         if(theta == 0)
                         {
-                            int halfXSymbol = Convert.ToInt32(_SymbolHeight) >> 1;
-                            gr.DrawString(symbol, _Font, g.Brush, pt1.X - halfSymbol, pt1.Y - halfXSymbol);
+                            int halfSymbolHeight = Convert.ToInt32(_SymbolHeight) >> 1;
+                            gr.DrawString(symbol, _Font, g.Brush, pt1.X - halfSymbol, pt1.Y - halfSymbolHeight);
                         }
                         else
                         {

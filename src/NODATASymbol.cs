@@ -122,9 +122,9 @@ namespace Torrimex.Obdatra.Applications.Radar
         {
             _Canvas = canvas;
             _On = true;
-            RadarHandler active = SharedModuleManager.RadarHandler;
-            Status = active.Status;
-            _Simulate = active.IsInSimulateMode;
+            RadarHandler radarHandler = SharedModuleManager.RadarHandler;
+            Status = radarHandler.Status;
+            _Simulate = radarHandler.IsInSimulateMode;
         }
 		public bool Contains(IGlobeContext g, GlobePoint p)
 		{
@@ -154,9 +154,9 @@ namespace Torrimex.Obdatra.Applications.Radar
             }
             IGraphicsSettings prev = g.Save();
 
-            RadarHandler active = SharedModuleManager.RadarHandler;
-            _NoSpokes = active.NoSpokesData;
-            Status = active.Status;
+            RadarHandler radarHandler = SharedModuleManager.RadarHandler;
+            _NoSpokes = radarHandler.NoSpokesData;
+            Status = radarHandler.Status;
             if (_Status == RadarStatusEnum.Ready && !_NoSpokes)
             {
                 return;

@@ -35,7 +35,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
 		public void Draw(IGlobeContext g)
 		{
-			g.DrawCircle(_Pos, Convert.ToInt32(1));
+			g.DrawCircle(_Pos, 1);
 		}
 	}
 

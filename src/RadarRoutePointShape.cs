@@ -114,13 +114,13 @@ namespace Torrimex.Obdatra.Applications.Radar
 						float vesselPenWidth = g.Pen.Width;
 						g.Pen.Width = 6f;
 						g.Brush = null;
-						g.DrawCircle(Position, Convert.ToInt32(14));
+						g.DrawCircle(Position, 14);
 						g.DrawLine(Position, myPos, -1);
 						g.Pen.Width = vesselPenWidth;
 
 						g.Pen = g.GetSharedPen(PenColorEnum.RadarActiveWaypointPenForShipIndex);
 						g.Brush = null;
-						g.DrawCircle(Position, Convert.ToInt32(14));
+						g.DrawCircle(Position, 14);
 						g.DrawLine(Position, myPos, -1);
 					}
 				}

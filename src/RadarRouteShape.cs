@@ -70,8 +70,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 		public RadarRouteShape(Canvas canvas, Guid routeID, int defaultPenIndex) : base(canvas, routeID, defaultPenIndex)
         {
 			_Info = new InfoSymbol(GlobePoint.Zero, string.Empty, canvas);
-			Point pntCTM = new Point(5, 5);
-			_Info.Pos = canvas.GetContext().ToGlobe(pntCTM);
+			_Info.Pos = canvas.GetContext().ToGlobe(new Point(5, 5));
 			_Info.Border = true;
 			_Info.FillOn = true;
 			_Info.RoundCorner = true;

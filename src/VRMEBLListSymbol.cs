@@ -177,14 +177,14 @@ namespace Torrimex.Obdatra.Applications.Radar
 			_Current = 0;
 			VRMEBLSymbol symbol1 = new VRMEBLSymbol(1, _Canvas);
 			
-			bool b1 = symbol1.On;
+			bool firstOn = symbol1.On;
 			_List.Add(symbol1);
 			VRMEBLSymbol symbol2 = new VRMEBLSymbol(2, _Canvas);
 			
-			bool b2 = symbol2.On;
+			bool secondOn = symbol2.On;
 			_List.Add(symbol2);
-			if(!b1)
-				if(b2)
+			if(!firstOn)
+				if(secondOn)
 				{
 					_Current = 1;//only usefull when user load setting file. re-assign _Current value if the _Current symbol is false
 				}
@@ -230,11 +230,11 @@ namespace Torrimex.Obdatra.Applications.Radar
 
 		public void Draw(IGlobeContext g)
 		{
-			foreach (VRMEBLSymbol Current in _List)
+			foreach (VRMEBLSymbol symbol in _List)
 			{
-				if (Current.On)
+				if (symbol.On)
 				{
-					Current.Draw(g);
+					symbol.Draw(g);
 				}
 			}
 		}

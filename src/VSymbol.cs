@@ -54,9 +54,9 @@ namespace Torrimex.Obdatra.Applications.Radar
             g.Pen = g.GetSharedPen((int)SharedPen.Orange);
             g.Brush = g.GetSharedBrush((int)SharedBrush.Orange);
 
-            Vector changing = vh.Ground;
-            Speed speed = changing.Speed;
-            Angle course = changing.Course;
+            Vector groundVector = vh.Ground;
+            Speed speed = groundVector.Speed;
+            Angle course = groundVector.Course;
             GlobePoint origin = _Canvas.VesselPosition;
 
             if (speed.InKnots > 0.5)
