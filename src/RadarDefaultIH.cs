@@ -22,7 +22,7 @@ namespace Torrimex.Obdatra.Applications.Radar
         /// </summary>
         protected RadarCanvas _RadarCanvas;
 
-        private RadarShapeEnum _NnShape = RadarShapeEnum.None;
+        private RadarShapeEnum _SelectedShape = RadarShapeEnum.None;
 
         public RadarDefaultIH()
             : base()
@@ -111,7 +111,7 @@ namespace Torrimex.Obdatra.Applications.Radar
         {
             sticky = false;
             ClearPositionMarker();
-            _NnShape = RadarShapeEnum.None;
+            _SelectedShape = RadarShapeEnum.None;
             if (SharedModuleManager.RadarHandler.Status != EventMediatorPublishableEvents.RadarStatusEnum.Active)
             {
                 //No radar reception - inhibit user interaction hence cursor will not be changed
@@ -127,10 +127,10 @@ namespace Torrimex.Obdatra.Applications.Radar
                 ShapeSearch search = new ShapeSearch();
                 foreach (IShape shape in shapes)
                 {
-                    _NnShape = search.Match(shape);
-                    if (_NnShape != RadarShapeEnum.None)
+                    _SelectedShape = search.Match(shape);
+                    if (_SelectedShape != RadarShapeEnum.None)
                     {
-                        if (_NnShape == RadarShapeEnum.Target)
+                        if (_SelectedShape == RadarShapeEnum.Target)
                         {
                             ClearPositionMarker();
 
@@ -193,7 +193,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                 }
             }
 
-            if (_NnShape == RadarShapeEnum.None && controller != null)
+            if (_SelectedShape == RadarShapeEnum.None && controller != null)
             {
                 controller.GoToContextPanel();
             }
@@ -215,7 +215,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                 PaneBaseControl controlForm = Canvas.PaneBaseForm as PaneBaseControl;
                 RadarController controller = (controlForm != null ? controlForm.Controller as RadarController : null);
 
-                switch (_NnShape)
+                switch (_SelectedShape)
                 {
                     case RadarShapeEnum.VRM:
                     case RadarShapeEnum.EBL:
@@ -225,8 +225,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                             list.Selected = false;
                             if (controller != null)
                             {
-                                double normalized = list.EBLAngle;
-                                Angle angle = Angle.Deg(normalized);
+                                Angle angle = Angle.Deg(list.EBLAngle);
                                 angle.To360();
                                 double angleInDeg = angle.InDeg;
                                 double distanceInM = list.Distance;
@@ -251,7 +250,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                         break;
                 }
             }
-            _NnShape = RadarShapeEnum.None;
+            _SelectedShape = RadarShapeEnum.None;
             if (this.MovingShape != null)
             {
                 if (this.MovingShape is ISymbolSelect)

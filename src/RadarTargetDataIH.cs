@@ -75,10 +75,10 @@ namespace Torrimex.Obdatra.Applications.Radar
 			{
 				if (_RadarCanvas != null)
 				{
-					RadarDefaultIH.DisableTargetDetails searchEngine = new RadarDefaultIH.DisableTargetDetails();
-					searchEngine.CurrentTargetID = clickedShape.ID;
+					RadarDefaultIH.DisableTargetDetails disableDetails = new RadarDefaultIH.DisableTargetDetails();
+					disableDetails.CurrentTargetID = clickedShape.ID;
 					
-					_RadarCanvas.DisableDetailsOnTargetsShapes(new Predicate<TargetSymbol>(searchEngine.Execute));
+					_RadarCanvas.DisableDetailsOnTargetsShapes(new Predicate<TargetSymbol>(disableDetails.Execute));
 					
 					_RadarCanvas.CurrentTargetID = clickedShape.ID;
 
