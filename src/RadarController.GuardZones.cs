@@ -112,8 +112,8 @@ namespace Torrimex.Obdatra.Applications.Radar
 
     private void SetGZRangeMinMaxValues()
     {
-      RadarHandler local = SharedModuleManager.RadarHandler;
-      double rangeValue = (double)local.Range;
+      RadarHandler radarHandler = SharedModuleManager.RadarHandler;
+      double rangeValue = radarHandler.Range;
       int fraction = Convert.ToInt32(0.005 * rangeValue);
       _GZ1Range.Limited = true;
       _GZ2Range.Limited = true;
@@ -138,53 +138,41 @@ namespace Torrimex.Obdatra.Applications.Radar
 
     private void SetGZ1Values()
     {
-      RadarHandler local = SharedModuleManager.RadarHandler;
+      RadarHandler radarHandler = SharedModuleManager.RadarHandler;
 
-      int azimutFraction;
-      int widthFraction;
-
-      _GZ1Range.Value = local.GZ1Range;
-      _GZ1Depth.Value = local.GZ1RangeEnd - local.GZ1RangeStart;
-
-      azimutFraction = Convert.ToInt32(local.GZ1Azimuth / 10);
-      _GZ1Azimuth.Value = azimutFraction;
-      widthFraction = Convert.ToInt32(local.GZ1Width / 10);
-      _GZ1Width.Value = widthFraction;
+      _GZ1Range.Value = radarHandler.GZ1Range;
+      _GZ1Depth.Value = radarHandler.GZ1RangeEnd - radarHandler.GZ1RangeStart;
+      _GZ1Azimuth.Value = Convert.ToInt32(radarHandler.GZ1Azimuth / 10);
+      _GZ1Width.Value = Convert.ToInt32(radarHandler.GZ1Width / 10);
     }
 
     private void SetGZ1PresetValues()
     {
-      RadarHandler local = SharedModuleManager.RadarHandler;
-      int azimutFraction;
-      int widthFraction;
-
-      _GZ1Range.PreservedValue = local.GZ1Range;
-      _GZ1Depth.PreservedValue = local.GZ1RangeEnd - local.GZ1RangeStart;
-
-      azimutFraction = Convert.ToInt32(local.GZ1Azimuth / 10);
-      _GZ1Azimuth.PreservedValue = azimutFraction;
-      widthFraction = Convert.ToInt32(local.GZ1Width / 10);
-      _GZ1Width.PreservedValue = widthFraction;
+      RadarHandler radarHandler = SharedModuleManager.RadarHandler;
+      _GZ1Range.PreservedValue = radarHandler.GZ1Range;
+      _GZ1Depth.PreservedValue = radarHandler.GZ1RangeEnd - radarHandler.GZ1RangeStart;
+      _GZ1Azimuth.PreservedValue = Convert.ToInt32(radarHandler.GZ1Azimuth / 10);
+      _GZ1Width.PreservedValue = Convert.ToInt32(radarHandler.GZ1Width / 10);
     }
 
     private void SetGZ2Values()
     {
-      RadarHandler local = SharedModuleManager.RadarHandler;
+      RadarHandler radarHandler = SharedModuleManager.RadarHandler;
 
-      _GZ2Range.Value = local.GZ2Range;
-      _GZ2Depth.Value = local.GZ2RangeEnd - local.GZ2RangeStart;
-      _GZ2Azimuth.Value = Convert.ToInt32(local.GZ2Azimuth / 10);
-      _GZ2Width.Value = Convert.ToInt32(local.GZ2Width / 10);
+      _GZ2Range.Value = radarHandler.GZ2Range;
+      _GZ2Depth.Value = radarHandler.GZ2RangeEnd - radarHandler.GZ2RangeStart;
+      _GZ2Azimuth.Value = Convert.ToInt32(radarHandler.GZ2Azimuth / 10);
+      _GZ2Width.Value = Convert.ToInt32(radarHandler.GZ2Width / 10);
     }
 
     private void SetGZ2PresetValues()
     {
-      RadarHandler local = SharedModuleManager.RadarHandler;
+      RadarHandler radarHandler = SharedModuleManager.RadarHandler;
 
-      _GZ2Range.PreservedValue = local.GZ2Range;
-      _GZ2Depth.PreservedValue = local.GZ2RangeEnd - local.GZ2RangeStart;
-      _GZ2Azimuth.PreservedValue = Convert.ToInt32(local.GZ2Azimuth / 10);
-      _GZ2Width.PreservedValue = Convert.ToInt32(local.GZ2Width / 10);
+      _GZ2Range.PreservedValue = radarHandler.GZ2Range;
+      _GZ2Depth.PreservedValue = radarHandler.GZ2RangeEnd - radarHandler.GZ2RangeStart;
+      _GZ2Azimuth.PreservedValue = Convert.ToInt32(radarHandler.GZ2Azimuth / 10);
+      _GZ2Width.PreservedValue = Convert.ToInt32(radarHandler.GZ2Width / 10);
     }
 
     /// <summary>
@@ -192,7 +180,7 @@ namespace Torrimex.Obdatra.Applications.Radar
     /// </summary>
     private void GuardZoneInit()
     {
-      RadarHandler local = SharedModuleManager.RadarHandler;
+      RadarHandler radarHandler = SharedModuleManager.RadarHandler;
 
       SetGZRangeMinMaxValues();
       SetGZAngleMinMaxValues();
@@ -201,31 +189,31 @@ namespace Torrimex.Obdatra.Applications.Radar
       SetGZ1PresetValues();
       SetGZ2PresetValues();
 
-      _sensitivity = _sensetivityPreserve = Conversion.BytesToPercentage(local.GZSensitivity);
+      _sensitivity = _sensetivityPreserve = Conversion.BytesToPercentage(radarHandler.GZSensitivity);
 
       MultiButton btn = _pane.ApplicationMenu.GetButton("MonitorZonesPanel", "btnZoneSensitivity");
       if (btn == null)
       {
         return;
       }
-      btn.SliderValue = Conversion.BytesToPercentage(local.GZSensitivity);
+      btn.SliderValue = Conversion.BytesToPercentage(radarHandler.GZSensitivity);
 			btn.AdditionalButtonText = btn.SliderValue + btn.SliderSmallTickSuffix;
 
-      LocalGZSetupChanged(0, local.GZ1On, 0, local.GZ1RangeStart,
-                    local.GZ1RangeEnd, local.GZ1Azimuth, local.GZ1Width);
+      LocalGZSetupChanged(0, radarHandler.GZ1On, 0, radarHandler.GZ1RangeStart,
+                    radarHandler.GZ1RangeEnd, radarHandler.GZ1Azimuth, radarHandler.GZ1Width);
 
-      LocalGZSetupChanged(1, local.GZ2On, 0, local.GZ2RangeStart,
-                     local.GZ2RangeEnd, local.GZ2Azimuth, local.GZ2Width);
+      LocalGZSetupChanged(1, radarHandler.GZ2On, 0, radarHandler.GZ2RangeStart,
+                     radarHandler.GZ2RangeEnd, radarHandler.GZ2Azimuth, radarHandler.GZ2Width);
 
       btn = _pane.ApplicationMenu.GetButton("SetupZone1Panel", "btnAlarm");
-      string zoneAlarmString = local.GuardZone1AlarmSetup == 0 ? "Enter Zone" : "Exit Zone" ;
+      string zoneAlarmString = radarHandler.GuardZone1AlarmSetup == 0 ? "Enter Zone" : "Exit Zone" ;
       if (btn != null)
       {
         btn.SetValue(zoneAlarmString);
       }
 
       btn = _pane.ApplicationMenu.GetButton("SetupZone2Panel", "btnAlarm");
-      zoneAlarmString = local.GuardZone2AlarmSetup == 0 ? "Enter Zone" : "Exit Zone";
+      zoneAlarmString = radarHandler.GuardZone2AlarmSetup == 0 ? "Enter Zone" : "Exit Zone";
       if (btn != null)
       {
         btn.SetValue(zoneAlarmString);
@@ -574,8 +562,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
     private void DoZone1AdjustWidthButtonClick(object sender, EventArgs e)
     {
-      int widthFraction = Convert.ToInt32(SharedModuleManager.RadarHandler.GZ1Width / 10);
-      _GZ1Width.PreservedValue = _GZ1Width.Value = widthFraction;
+      _GZ1Width.PreservedValue = _GZ1Width.Value = Convert.ToInt32(SharedModuleManager.RadarHandler.GZ1Width / 10);
 
       MultiButton button = sender as MultiButton;
 

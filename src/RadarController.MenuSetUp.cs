@@ -27,8 +27,7 @@ namespace Torrimex.Obdatra.Applications.Radar
     {
         public void OnReliableHeadingChanged()
         {
-            VoyageHandler vo = SharedModuleManager.VoyageHandler;
-            var isHeadingReliable = vo.HasReliableHeading();
+            var isHeadingReliable = SharedModuleManager.VoyageHandler.HasReliableHeading();
             string sv;
             var btn = _pane.ApplicationMenu.GetButton("OrientationPanel", "btnPosition");
             switch (_TMng.PositionMode)
@@ -83,8 +82,8 @@ namespace Torrimex.Obdatra.Applications.Radar
 
         public void RecenterVessel()
         {
-            RadarDefaultSettings sets = new RadarDefaultSettings();
-            _TMng.PositionMode = sets.PositionMode;
+            RadarDefaultSettings defaultSettings = new RadarDefaultSettings();
+            _TMng.PositionMode = defaultSettings.PositionMode;
         }
 
         public void RecenterEBL()
@@ -143,7 +142,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             }
         }
 
-        #region Obf
+        #region Initialisation and button set-up
         private void Init()
         {
             try
@@ -329,7 +328,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 
         private void InitMARPAOptionsButtons()
         {
-            var tgthandling = SharedModuleManager.RadarTargetHandler;
+            var targetHandler = SharedModuleManager.RadarTargetHandler;
 
             MultiButton panelButton = _pane.ApplicationMenu.GetButton("ShowMARPADataPanel", "btnShowCPAGraphic");
             string sv = _TMng.ShowCPA ? "On" : "Off";
@@ -341,7 +340,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             }
                 
             panelButton = _pane.ApplicationMenu.GetButton("MARPAOptionsPanel", "btnSafeDistance");
-            _SafeDistance.PreservedValue = tgthandling.DangerZoneInM;
+            _SafeDistance.PreservedValue = targetHandler.DangerZoneInM;
             NauticalFormatProvider fmt = NauticalFormatProvider.Instance;
             av = String.Format(fmt, "{0:ns.DistanceLarge.+u[#0.##]}", _SafeDistance.Value); // base prefix string
             if (null != panelButton)
@@ -351,20 +350,19 @@ namespace Torrimex.Obdatra.Applications.Radar
             }
 
             panelButton = _pane.ApplicationMenu.GetButton("MARPAOptionsPanel", "btnTimeToSafeDistance");
-            _SafeTime.PreservedValue = tgthandling.DangerZoneInSec;
+            _SafeTime.PreservedValue = targetHandler.DangerZoneInSec;
             if (null != panelButton)
             {
-                TimeSpan dist = TimeSpan.FromSeconds(tgthandling.DangerZoneInSec);
-                panelButton.SliderValue = (float)dist.TotalMinutes;
+                TimeSpan safeTime = TimeSpan.FromSeconds(targetHandler.DangerZoneInSec);
+                panelButton.SliderValue = (float)safeTime.TotalMinutes;
                 panelButton.AdditionalButtonText = (panelButton.DomainData = string.Format("{0} {1}", panelButton.SliderValue, panelButton.SliderSmallTickSuffix));
             }
 
             panelButton = _pane.ApplicationMenu.GetButton("MARPAOptionsPanel", "btnVectorLength");
-            _VectorDuration.PreservedValue = tgthandling.VectorLength;
+            _VectorDuration.PreservedValue = targetHandler.VectorLength;
             if (null != panelButton)
             {
-                int val = _VectorDuration.PreservedValue;
-                string intStr = val.ToString();
+                string intStr = _VectorDuration.PreservedValue.ToString();
                 switch (_VectorDuration.PreservedValue)
                 {
                     case (1800):
@@ -386,7 +384,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                         av = LT.Get("30 Seconds");
                         break;
                     default:
-                        tgthandling.VectorLength = 180;
+                        targetHandler.VectorLength = 180;
                         intStr = "180";
                         av = LT.Get("3 Minutes");
                         break;

@@ -77,7 +77,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             _GZ2Range.Cancel();
             this._TMng.GZSetRange(1, _GZ2Range.Value - _GZ2Depth.Value, _GZ2Range.Value);
             this._TMng.SetGZSelection(1, false);
-            SharedModuleManager.RadarHandler.SetGZ2Range((int)(_GZ2Range.Value - _GZ2Depth.Value), (int)_GZ2Range.Value);
+            SharedModuleManager.RadarHandler.SetGZ2Range(_GZ2Range.Value - _GZ2Depth.Value, _GZ2Range.Value);
 
         }
 
@@ -91,7 +91,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             _GZ2Range.OK();
             this._TMng.GZSetRange(1, _GZ2Range.Value - _GZ2Depth.Value, _GZ2Range.Value);
             this._TMng.SetGZSelection(1, false);
-            SharedModuleManager.RadarHandler.SetGZ2Range((int)(_GZ2Range.Value - _GZ2Depth.Value), (int)_GZ2Range.Value);
+            SharedModuleManager.RadarHandler.SetGZ2Range(_GZ2Range.Value - _GZ2Depth.Value, _GZ2Range.Value);
         }
 
         /// <summary>
@@ -200,7 +200,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             _GZ2Depth.Cancel();
             this._TMng.GZSetRange(1, _GZ2Range.Value - _GZ2Depth.Value, _GZ2Range.Value);
             this._TMng.SetGZSelection(1, false);
-            SharedModuleManager.RadarHandler.SetGZ2Range((int)(_GZ2Range.Value - _GZ2Depth.Value), (int)_GZ2Range.Value);
+            SharedModuleManager.RadarHandler.SetGZ2Range(_GZ2Range.Value - _GZ2Depth.Value, _GZ2Range.Value);
         }
 
         /// <summary>
@@ -213,7 +213,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             _GZ2Depth.OK();
             this._TMng.GZSetRange(1, _GZ2Range.Value - _GZ2Depth.Value, _GZ2Range.Value);
             this._TMng.SetGZSelection(1, false);
-            SharedModuleManager.RadarHandler.SetGZ2Range((int)(_GZ2Range.Value - _GZ2Depth.Value), (int)_GZ2Range.Value);
+            SharedModuleManager.RadarHandler.SetGZ2Range(_GZ2Range.Value - _GZ2Depth.Value, _GZ2Range.Value);
         }
 
         /// <summary>
@@ -325,24 +325,24 @@ namespace Torrimex.Obdatra.Applications.Radar
         private void ChangeGZRangeDisplayedValue(string panelName)
         {
             RadarHandler radarHandler = SharedModuleManager.RadarHandler;
-            MultiButton btnZoneRange = _pane.ApplicationMenu.GetButton(panelName, "btnAdjustRange");
+            MultiButton button = _pane.ApplicationMenu.GetButton(panelName, "btnAdjustRange");
             int range = panelName == "SetupZone1Panel" ? radarHandler.GZ1RangeEnd : radarHandler.GZ2RangeEnd;
 
             int depth = panelName == "SetupZone1Panel" ? radarHandler.GZ1RangeEnd - radarHandler.GZ1RangeStart : radarHandler.GZ2RangeEnd - radarHandler.GZ2RangeStart;
 
             
 
-            if (btnZoneRange != null)
+            if (button != null)
             {
-                btnZoneRange.UpDownValue = string.Format(NauticalFormatProvider.Instance, "{0:ns.DistanceLarge.+u[0.00]}", range);
-                btnZoneRange.SetValue(string.Format(NauticalFormatProvider.Instance, "{0:ns.DistanceLarge.+u[0.00]}", range));
+                button.UpDownValue = string.Format(NauticalFormatProvider.Instance, "{0:ns.DistanceLarge.+u[0.00]}", range);
+                button.SetValue(string.Format(NauticalFormatProvider.Instance, "{0:ns.DistanceLarge.+u[0.00]}", range));
             }
 
-            btnZoneRange = _pane.ApplicationMenu.GetButton(panelName, "btnAdjustDepth");
-            if (btnZoneRange != null)
+            button = _pane.ApplicationMenu.GetButton(panelName, "btnAdjustDepth");
+            if (button != null)
             {
-                btnZoneRange.UpDownValue = string.Format(NauticalFormatProvider.Instance, "{0:ns.DistanceLarge.+u[0.00]}", depth);
-                btnZoneRange.SetValue(string.Format(NauticalFormatProvider.Instance, "{0:ns.DistanceLarge.+u[0.00]}", depth));
+                button.UpDownValue = string.Format(NauticalFormatProvider.Instance, "{0:ns.DistanceLarge.+u[0.00]}", depth);
+                button.SetValue(string.Format(NauticalFormatProvider.Instance, "{0:ns.DistanceLarge.+u[0.00]}", depth));
             }
         }
 
@@ -359,7 +359,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             SetGZ1Values();
             SetGZ2Values();
 
-            bool north_relative = northRel == 1;
+            bool north_relative = northRel == (int)GuardZoneAngleMode.NorthRelative;
             string panel_name = zoneId == 0 ? "SetupZone1Panel" : "SetupZone2Panel";
             double azi_width = Math.Round(width / 10.0, MidpointRounding.AwayFromZero) == 360 ? 360 : width % 360;
 
@@ -421,7 +421,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             }
             string on_off_button_name = zoneId == 0 ? "btnGuardZone1" : "btnGuardZone2";
             button = _pane.ApplicationMenu.GetButton("MonitorZonesPanel", on_off_button_name);
-            String guardZoneString = on == 1 ? "On" : "Off";
+            String guardZoneString = on == (byte)GZStatus.ON ? "On" : "Off";
             if (button != null)
             {
                 button.SetValue(guardZoneString);
@@ -431,50 +431,50 @@ namespace Torrimex.Obdatra.Applications.Radar
         public void GZSensetivityChanged(byte val)
         {
             _sensitivity = val;
-            MultiButton b = _pane.ApplicationMenu.GetButton("MonitorZonesPanel", "btnZoneSensitivity");
-            if (b != null)
+            MultiButton button = _pane.ApplicationMenu.GetButton("MonitorZonesPanel", "btnZoneSensitivity");
+            if (button != null)
             {
-                b.SliderValue = (float)val;
-                b.AdditionalButtonText = string.Format("{0}%", val);
+                button.SliderValue = (float)val;
+                button.AdditionalButtonText = string.Format("{0}%", val);
             }
         }
-       private void ChangeSafeZoneValues(int _value)
+       private void ChangeSafeZoneValues(int distanceInM)
         {
-            MultiButton b = _pane.ApplicationMenu.GetButton("MARPAOptionsPanel", "btnSafeDistance");
-            if (b == null) return;
+            MultiButton button = _pane.ApplicationMenu.GetButton("MARPAOptionsPanel", "btnSafeDistance");
+            if (button == null) return;
 
-            Distance d = Distance.Meters(_value);
-            NauticalFormatProvider _provider = NauticalFormatProvider.Instance;
-            IUnitConversionInformation unitInfo = _provider.GetUnitInfo("DistanceLarge");
+            Distance safeDistance = Distance.Meters(distanceInM);
+            NauticalFormatProvider provider = NauticalFormatProvider.Instance;
+            IUnitConversionInformation unitInfo = provider.GetUnitInfo("DistanceLarge");
             switch (unitInfo.CurrentDisplayUnit)
             {
                 case "NauticalMiles":
-                    b.SliderMaximum = 10;
-                    b.SliderLargeChange = b.SliderSmallTickFrequency = 1;
-                    b.SliderSmallChange = 0.1f;
-                    b.SliderValue = (float)d.InNM;
+                    button.SliderMaximum = 10;
+                    button.SliderLargeChange = button.SliderSmallTickFrequency = 1;
+                    button.SliderSmallChange = 0.1f;
+                    button.SliderValue = (float)safeDistance.InNM;
                     break;
                 case "Kilometers":
-                    b.SliderMaximum = 20;
-                    b.SliderLargeChange = b.SliderSmallTickFrequency = 2;
-                    b.SliderSmallChange = 0.2f;
-                    b.SliderValue = (float)d.InKM;
+                    button.SliderMaximum = 20;
+                    button.SliderLargeChange = button.SliderSmallTickFrequency = 2;
+                    button.SliderSmallChange = 0.2f;
+                    button.SliderValue = (float)safeDistance.InKM;
                     break;
                 case "Miles":
-                    b.SliderMaximum = 10;
-                    b.SliderLargeChange = b.SliderSmallTickFrequency = 1;
-                    b.SliderSmallChange = 0.1f;
-                    b.SliderValue = (float)d.InSM;
+                    button.SliderMaximum = 10;
+                    button.SliderLargeChange = button.SliderSmallTickFrequency = 1;
+                    button.SliderSmallChange = 0.1f;
+                    button.SliderValue = (float)safeDistance.InSM;
                     break;
                 default:
-                    b.SliderMaximum = 10;
-                    b.SliderLargeChange = b.SliderSmallTickFrequency = 1;
-                    b.SliderSmallChange = 0.1f;
-                    b.SliderValue = (float)d.InNM;
+                    button.SliderMaximum = 10;
+                    button.SliderLargeChange = button.SliderSmallTickFrequency = 1;
+                    button.SliderSmallChange = 0.1f;
+                    button.SliderValue = (float)safeDistance.InNM;
                     break;
             }
-            b.SliderSmallTickSuffix = unitInfo.CurrentDisplayUnitDisplayString;
-            b.AdditionalButtonText = b.DomainData = string.Format(NauticalFormatProvider.Instance, "{0:ns.DistanceLarge.+u[#0.##]}", _value);
+            button.SliderSmallTickSuffix = unitInfo.CurrentDisplayUnitDisplayString;
+            button.AdditionalButtonText = button.DomainData = string.Format(NauticalFormatProvider.Instance, "{0:ns.DistanceLarge.+u[#0.##]}", distanceInM);
         }
        public void OnDistanceLargeUnitsChanged(string MeasurementType)
         {
@@ -494,7 +494,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                 else
                     north_relative = SharedModuleManager.RadarHandler.IsGZ2NothRelative();
                 
-                MultiButton btnAdjustBearing = _pane.ApplicationMenu.GetButton(zoneName, "btnAdjustBearing");
+                MultiButton button = _pane.ApplicationMenu.GetButton(zoneName, "btnAdjustBearing");
                 int aziValue;
                 if (zoneName == "SetupZone1Panel")
                     aziValue = _GZ1Azimuth.Value;
@@ -504,13 +504,13 @@ namespace Torrimex.Obdatra.Applications.Radar
                 String aziValueString = !north_relative ? string.Format(srcProvider, "{0:ns.BearingRel.360+u[000]}", aziValue) : string.Format(srcProvider, "{0:ns.Bearing.Var+u[000]}", aziValue);
 
 
-                if (btnAdjustBearing != null)
+                if (button != null)
                 {
-                    btnAdjustBearing.UpDownValue = aziValueString;
-                    btnAdjustBearing.SetValue(aziValueString);
+                    button.UpDownValue = aziValueString;
+                    button.SetValue(aziValueString);
                 }
                 
-                btnAdjustBearing = _pane.ApplicationMenu.GetButton(zoneName, "btnAdjustWidth");
+                button = _pane.ApplicationMenu.GetButton(zoneName, "btnAdjustWidth");
                 int width;
                 if (zoneName == "SetupZone1Panel")
                     width = _GZ1Width.Value;
@@ -518,17 +518,17 @@ namespace Torrimex.Obdatra.Applications.Radar
                     width = _GZ2Width.Value;
                 if (width == 360)
                 {
-                    btnAdjustBearing.State = ButtonState.Disabled;
-                    btnAdjustBearing.AdditionalButtonText = string.Empty;
+                    button.State = ButtonState.Disabled;
+                    button.AdditionalButtonText = string.Empty;
                 }
                 else
                 {
-                    btnAdjustBearing.State = ButtonState.Enabled;
+                    button.State = ButtonState.Enabled;
                     String widthString = !north_relative ? string.Format(srcProvider, "{0:ns.BearingRel.360+u[000]}", width) : string.Format(srcProvider, "{0:ns.Bearing.Var+u[000]}", width);
-                    if (btnAdjustBearing != null)
+                    if (button != null)
                     {
-                        btnAdjustBearing.UpDownValue = widthString;
-                        btnAdjustBearing.SetValue(widthString);
+                        button.UpDownValue = widthString;
+                        button.SetValue(widthString);
                     }
                 }
             }
