@@ -405,8 +405,7 @@ namespace Torrimex.Obdatra.Applications.Radar
         {
             IMultiButton button = _pane.ApplicationMenu.GetButton("btnGainMode");
         
-            string modeBuffer = e.EventTemplate.DomainData;
-            switch (modeBuffer)
+            switch (e.EventTemplate.DomainData)
             {
                 case "Manual":
                     _gainMode = _gainModePreserve = GainModeEnum.Manual;
@@ -479,7 +478,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             byte val = Conversion.PercentageToByte(_seaClutter);
 
             this._seaMode = SeaModeEnum.Manual;
-            this._seaModePreserve = ((SeaModeEnum)this._seaMode);
+            this._seaModePreserve = this._seaMode;
             SharedModuleManager.RadarHandler.SetSea((byte)this._seaMode, val);
         }
 
@@ -516,8 +515,7 @@ namespace Torrimex.Obdatra.Applications.Radar
         {
             IMultiButton button = _pane.ApplicationMenu.GetButton("btnSeaClutterMode");
 
-            string modeBuffer = e.EventTemplate.DomainData;
-            switch (modeBuffer)
+            switch (e.EventTemplate.DomainData)
             {
                 case "Manual":
                     _seaMode = _seaModePreserve = SeaModeEnum.Manual;
@@ -769,7 +767,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                 if (!handler.IsSeaRangeRiderSet)
                 {
                     //according to STC sea cluter mode msg.
-                    if (handler.STCSeaMode == 1 || handler.STCSeaMode == 2)
+                    if (handler.STCSeaMode == (byte)SeaModeEnum.SEA_MODE_HARBOUR || handler.STCSeaMode == (byte)SeaModeEnum.SEA_MODE_AUTOMATIC)
                     {
                         this._seaClutter = btnSea.SliderValue = this.seaAuto;
                         //display "Auto".

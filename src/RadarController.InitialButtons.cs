@@ -179,7 +179,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 			{
 			}
 			
-			val = (radar.TargetExpansion == 1) ? "On" : "Off";
+			val = (radar.TargetExpansion == (byte)TargetExpansionEnum.On) ? "On" : "Off";
 
 			if (button != null)
 			{
@@ -196,16 +196,16 @@ namespace Torrimex.Obdatra.Applications.Radar
 			
 			switch (radar.IR)
 			{
-			case 0:
+			case (byte)IREnum.Off:
 				val = "Off";
 				break;
-			case 1:
+			case (byte)IREnum.Low:
 				val = "Low";
 				break;
-			case 2:
+			case (byte)IREnum.Medium:
 				val = "Medium";
 				break;
-			case 3:
+			case (byte)IREnum.High:
 				val = "High";
 				break;
 			}

@@ -414,7 +414,6 @@ namespace Torrimex.Obdatra.Applications.Radar {
 			
 			RadarHandler rh = SharedModuleManager.RadarHandler;
 
-			#region SwitchSwitch
 			switch (e.EventTemplate.DomainData) {
 				case "Off":
 					this._pane.ShowMessage(LT.Get("RadarToOff"),
@@ -432,25 +431,22 @@ namespace Torrimex.Obdatra.Applications.Radar {
 					rh.Status = RadarStatusEnum.Transmit;
 					break;
 			}
-			#endregion
 			
 			button.SetValue(Enum.GetName(typeof(RadarStatusEnum), rh.Status));
 		}
 
 		private void DoExpandTarget(object sender, MultiChangedEventArgs e) {
-			#region SwitchSwitch
 			switch (e.EventTemplate.DomainData) { 
 				case "Off":
-					SharedModuleManager.RadarHandler.TargetExpansion = 0;
+					SharedModuleManager.RadarHandler.TargetExpansion = (byte)TargetExpansionEnum.Off;
 					_TMng.TargetExpansion = false;
 					break;
 
 				case "On":
-					SharedModuleManager.RadarHandler.TargetExpansion = 1;
+					SharedModuleManager.RadarHandler.TargetExpansion = (byte)TargetExpansionEnum.On;
 					_TMng.TargetExpansion = true;
 					break;
 			}
-			#endregion
 			
 			UpdateButtonSelectedChild(sender, e.EventTemplate.DomainData);
 		}
@@ -460,9 +456,8 @@ namespace Torrimex.Obdatra.Applications.Radar {
 				_pane.ApplicationMenu.GetButton(
 				"btnClearTrails");
 
-			bool btnClearEnableFlag = false;
+			bool disableClearTrails = false;
 
-			#region SwitchSwitch
 			switch (e.EventTemplate.DomainData) {
 				case "Indefinite":
 					if (!_TMng.EnableTargetTrail) _TMng.EnableTargetTrail = true;
@@ -492,12 +487,11 @@ namespace Torrimex.Obdatra.Applications.Radar {
 				case "Off":
 				default:
 					_TMng.EnableTargetTrail = false;
-					btnClearEnableFlag = true;
+					disableClearTrails = true;
 					break;
 			}
-			#endregion
 
-			if (btnClearEnableFlag)
+			if (disableClearTrails)
 			{
 				btnClearTrails.State = ButtonState.Disabled;
 			}
@@ -512,38 +506,34 @@ namespace Torrimex.Obdatra.Applications.Radar {
 		private void DoClearTrails(object sender, MultiChangedEventArgs e) {_TMng.ClearTrails();}
 
 		private void DoInferenceRejection(object sender, MultiChangedEventArgs e) {
-			#region SwitchSwitch
 			switch (e.EventTemplate.DomainData) {
 				case "Off":
-					SharedModuleManager.RadarHandler.IR = 0;
+					SharedModuleManager.RadarHandler.IR = (byte)IREnum.Off;
 					break;
 
 				case "Low":
-					SharedModuleManager.RadarHandler.IR = 1;
+					SharedModuleManager.RadarHandler.IR = (byte)IREnum.Low;
 					break;
 
 				case "Medium":
-					SharedModuleManager.RadarHandler.IR = 2;
+					SharedModuleManager.RadarHandler.IR = (byte)IREnum.Medium;
 					break;
 
 				case "High":
-					SharedModuleManager.RadarHandler.IR = 3;
+					SharedModuleManager.RadarHandler.IR = (byte)IREnum.High;
 					break;
 			}
-			#endregion
 			
 			UpdateButtonSelectedChild(sender, e.EventTemplate.DomainData);
 		}
 
 		private void DoPalette(object sender, MultiChangedEventArgs e) {
-			RadarPaletteEnum rpe = (RadarPaletteEnum) Enum.Parse(typeof(RadarPaletteEnum), e.EventTemplate.DomainData.Replace("|","_"));
-			_TMng.SpokePalette = rpe;
+			_TMng.SpokePalette = (RadarPaletteEnum) Enum.Parse(typeof(RadarPaletteEnum), e.EventTemplate.DomainData.Replace("|","_"));
 			
 			UpdateButtonSelectedChild(sender, e.EventTemplate.DomainData);
 		}
 
 		private void DoRangeRings(object sender, MultiChangedEventArgs e) {
-			#region SwitchSwitch
 			switch (e.EventTemplate.DomainData) {
 				case "On":
 					_TMng.RingsOn = true;
@@ -553,13 +543,11 @@ namespace Torrimex.Obdatra.Applications.Radar {
 					_TMng.RingsOn = false;
 					break;
 			}
-			#endregion
 			
 			UpdateButtonSelectedChild(sender, e.EventTemplate.DomainData);
 		}
 
 		private void DoEBLReference(object sender, MultiChangedEventArgs e) {
-			#region SwitchSwitch
 			switch (e.EventTemplate.DomainData) {
 				case "Relative":
 					_TMng.EBLRef = EBLReferenceEnum.Relative_Motion;
@@ -569,7 +557,6 @@ namespace Torrimex.Obdatra.Applications.Radar {
 					_TMng.EBLRef = EBLReferenceEnum.True_Motion;
 					break;
 			}
-			#endregion
 			
 			UpdateButtonSelectedChild(sender, e.EventTemplate.DomainData);
 		}
@@ -587,16 +574,15 @@ namespace Torrimex.Obdatra.Applications.Radar {
 
 			this.headingMarkerRestoreTimer.Stop();
 			
-			MultiButton b = this._pane.ApplicationMenu.GetButton("RangeBearingPanel", "btnHideHeadingMarker");
-			if (null != b) {
-				b.State = ButtonState.Normal;
+			MultiButton button = this._pane.ApplicationMenu.GetButton("RangeBearingPanel", "btnHideHeadingMarker");
+			if (null != button) {
+				button.State = ButtonState.Normal;
 			}
 
 			if (null != this._TMng) this._TMng.HeadingOn = true;
 		}
 
 		private void DoNorthIndicator(object sender, MultiChangedEventArgs e) {
-			#region SwitchSwitch
 			switch (e.EventTemplate.DomainData) {
 				case "On":
 					_TMng.NorthIndicatorOn = true;
@@ -606,28 +592,25 @@ namespace Torrimex.Obdatra.Applications.Radar {
 					_TMng.NorthIndicatorOn = false;
 					break;
 			}
-			#endregion
 			
 			UpdateButtonSelectedChild(sender, e.EventTemplate.DomainData);
 		}
 
 		private void DoShowVRMEBL1(object sender, MultiChangedEventArgs e) {
 
-			MultiButton b = this._pane.ApplicationMenu.GetButton("btnVRMEBL1Data");
+			MultiButton btn = this._pane.ApplicationMenu.GetButton("btnVRMEBL1Data");
 
-			#region SwitchSwitch
 			switch (e.EventTemplate.DomainData) {
 				case "On":
-					b.State = ButtonState.Normal;
+					btn.State = ButtonState.Normal;
 					_TMng.EBLVRM1On = true;
 					break;
 
 				case "Off":
-					b.State = ButtonState.Disabled;
+					btn.State = ButtonState.Disabled;
 					_TMng.EBLVRM1On = false;
 					break;
 			}
-			#endregion
 
 			UpdateButtonSelectedChild(sender, e.EventTemplate.DomainData);
 			EnableVRMEBLButton1();
@@ -636,7 +619,6 @@ namespace Torrimex.Obdatra.Applications.Radar {
 		}
 
 		private void DoVRMEBL1Data(object sender, MultiChangedEventArgs e) {
-			#region SwitchSwitch
 			switch (e.EventTemplate.DomainData) {
 				case "On":
 					_TMng.EBLVRM1DetailsOn = true;
@@ -646,7 +628,6 @@ namespace Torrimex.Obdatra.Applications.Radar {
 					_TMng.EBLVRM1DetailsOn = false;
 					break;
 			}
-			#endregion
 			
 			UpdateButtonSelectedChild(sender, e.EventTemplate.DomainData);
 		}

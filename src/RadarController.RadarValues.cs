@@ -128,7 +128,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 		public void GainRangeRiderModeChanged( bool toSet )
 		{
 			GainModeEnum mode = toSet 
-				? (GainModeEnum) GainModeEnum.GAIN_MODE_RANGE_RIDER 
+				? GainModeEnum.GAIN_MODE_RANGE_RIDER 
 				: (GainModeEnum) SharedModuleManager.RadarHandler.GainMode;
 
             GainModeChanged( (int)mode ) ;
@@ -137,7 +137,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 		public void SeaRangeRiderModeChanged( bool toSet )
 		{
 			SeaModeEnum mode = toSet 
-				? (SeaModeEnum) SeaModeEnum.SEA_MODE_RANGE_RIDER 
+				? SeaModeEnum.SEA_MODE_RANGE_RIDER 
 				: (SeaModeEnum) SharedModuleManager.RadarHandler.STCSeaMode;
 
 			STCSeaModeChanged( (int)mode ) ;

@@ -312,15 +312,15 @@ namespace Torrimex.Obdatra.Applications.Radar
                 MultiButton btnOnOff = _pane.ApplicationMenu.GetButton("MainPanel", "btnRadarOnOff");
                 if (btnOnOff != null)
                 {
-                    string translation = Enum.GetName(typeof(RadarStatusEnum), status);
+                    string statusName = Enum.GetName(typeof(RadarStatusEnum), status);
                     if (status == RadarStatusEnum.Tx || status == RadarStatusEnum.Unavailable || status == RadarStatusEnum.Warming)
                     {
-                        btnOnOff.SetValue(translation);
+                        btnOnOff.SetValue(statusName);
                     }
                     else
                     {
-                        btnOnOff.AdditionalButtonText = LT.Get(translation);
-                        btnOnOff.DomainData = translation;
+                        btnOnOff.AdditionalButtonText = LT.Get(statusName);
+                        btnOnOff.DomainData = statusName;
                     }
                 }
 
@@ -373,7 +373,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             MultiButton btn = _pane.ApplicationMenu.GetButton("PresentationPanel", "btnExpandTarget");
             if (btn != null)
             {
-                btn.SetValue(val == 1 ? "On" : "Off");
+                btn.SetValue(val == (int)TargetExpansionEnum.On ? "On" : "Off");
             }
         }
 
@@ -427,8 +427,8 @@ namespace Torrimex.Obdatra.Applications.Radar
 
                 if (_dialogCancelMARPATargets.InvokeRequired)
                 {
-                    DelegateUpdateTargetData oTIDUI = new DelegateUpdateTargetData(DirectUpdateTarget);
-                    _dialogCancelMARPATargets.Invoke(oTIDUI, key, str);
+                    DelegateUpdateTargetData updateTargetDelegate = new DelegateUpdateTargetData(DirectUpdateTarget);
+                    _dialogCancelMARPATargets.Invoke(updateTargetDelegate, key, str);
                 }
                 else
                 {
@@ -453,8 +453,8 @@ namespace Torrimex.Obdatra.Applications.Radar
 
                 if (_dialogCancelMARPATargets.InvokeRequired)
                 {
-                    DelegateRemoveTargetData oTIDUI = new DelegateRemoveTargetData(DirectRemoveTarget);
-                    _dialogCancelMARPATargets.Invoke(oTIDUI, key);
+                    DelegateRemoveTargetData removeTargetDelegate = new DelegateRemoveTargetData(DirectRemoveTarget);
+                    _dialogCancelMARPATargets.Invoke(removeTargetDelegate, key);
                 }
                 else
                 {
@@ -469,32 +469,32 @@ namespace Torrimex.Obdatra.Applications.Radar
 
         public void EnableCPA(bool enable)
         {
-            MultiButton cp = this._pane.ApplicationMenu.GetButton("ShowMARPADataPanel", "btnShowCPAGraphic");
-            if (cp != null)
+            MultiButton cpaButton = this._pane.ApplicationMenu.GetButton("ShowMARPADataPanel", "btnShowCPAGraphic");
+            if (cpaButton != null)
             {
-                cp.State = enable ? ButtonState.Normal : ButtonState.Hidden;
+                cpaButton.State = enable ? ButtonState.Normal : ButtonState.Hidden;
             }
         }
 
         public void SetOrientation()
         {
             MultiButton btnOrientation = this._pane.ApplicationMenu.GetButton("OrientationPanel", "btnOrientation");
-            string btnTranslation = null;
+            string orientationValue = null;
             switch (_TMng.Orientation)
             {
                 case OrientationEnum.CourseUp:
-                    LT.Get(btnTranslation = "CourseUp");
+                    LT.Get(orientationValue = "CourseUp");
                     break;
                 case OrientationEnum.HeadUp:
-                    LT.Get(btnTranslation = "HeadUp");
+                    LT.Get(orientationValue = "HeadUp");
                     break;
                 case OrientationEnum.NorthUp:
-                    LT.Get(btnTranslation = "NorthUp");
+                    LT.Get(orientationValue = "NorthUp");
                     break;
             }
-            if (btnOrientation != null && btnTranslation != null)
+            if (btnOrientation != null && orientationValue != null)
             {
-                btnOrientation.SetValue(btnTranslation);
+                btnOrientation.SetValue(orientationValue);
             }
         }
 
@@ -601,7 +601,7 @@ namespace Torrimex.Obdatra.Applications.Radar
         private void DoDialogCancelSelectedTarget(object sender, MultiChangedEventArgs e)
         {
             String[] sel = _dialogCancelMARPATargets.GridSelectedRowCodes();
-            bool returnObj = false;
+            bool anyRemoveFailed = false;
 
             // if any of the comamnds to remove targets fails, the OfflineCommandHandler class will show the validation status.
             if (sel.Length > 0)
@@ -614,12 +614,12 @@ namespace Torrimex.Obdatra.Applications.Radar
                     // The Remove Target Command fails and contain a validation message when the radar is disconnected, or the target id is invalid.
                     if (exp != null)
                     {
-                        returnObj = true;
+                        anyRemoveFailed = true;
                     }
                 }
             }
 
-            if (returnObj)
+            if (anyRemoveFailed)
             {
                 DisableCancelSelectedTargetButton();
             }

@@ -243,20 +243,20 @@ namespace Torrimex.Obdatra.Applications.Radar
             number = number+0x01;
 
             string btnText = LT.Get( "On" );
-            string btnLabel = number==1 ? "VRMEBL1Panel" : "VRMEBL2Panel";
+            string panelName = number==1 ? "VRMEBL1Panel" : "VRMEBL2Panel";
 
 			NauticalFormatProvider provider=NauticalFormatProvider.Instance;
-			string t = (eblref != EBLReferenceEnum.True ? string.Format( provider, "{0:ns.Bearing.Var+u[000]}", ebl ) : string.Format( provider, "{0:ns.BearingRel}", ebl ));
+			string eblText = (eblref != EBLReferenceEnum.True ? string.Format( provider, "{0:ns.Bearing.Var+u[000]}", ebl ) : string.Format( provider, "{0:ns.BearingRel}", ebl ));
 
-			MultiButton btn=_pane.ApplicationMenu.GetButton( btnLabel, "btnAdjustEBL"+number );
+			MultiButton btn=_pane.ApplicationMenu.GetButton( panelName, "btnAdjustEBL"+number );
 			if (btn!=null)
 			{
 					btn.DomainData = ebl.ToString();
 					btn.State = ButtonState.Active;
-					btn.AdditionalButtonText = t;
+					btn.AdditionalButtonText = eblText;
 			}
 
-			btn=_pane.ApplicationMenu.GetButton( btnLabel, "btnAdjustVRM"+number );
+			btn=_pane.ApplicationMenu.GetButton( panelName, "btnAdjustVRM"+number );
 			if (btn!=null)
 			{
 					btn.DomainData = vrm.ToString();
@@ -264,7 +264,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 					btn.AdditionalButtonText = string.Format( provider, NauticalFormatProvider.DistFmt(vrm), vrm );
 			}
 
-			btn=_pane.ApplicationMenu.GetButton( btnLabel, "btnVRMEBL"+number );
+			btn=_pane.ApplicationMenu.GetButton( panelName, "btnVRMEBL"+number );
 			if (btn!=null)
 			{
 					btn.AdditionalButtonText=btnText;
@@ -273,7 +273,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 					SetButtonCurrentChild( btn, btnText );
 			}
 
-			btn=_pane.ApplicationMenu.GetButton( btnLabel, "btnVRMEBL"+number+"Data" );
+			btn=_pane.ApplicationMenu.GetButton( panelName, "btnVRMEBL"+number+"Data" );
 			if (btn!=null)
 			{
 					btn.AdditionalButtonText=LT.Get( details ? "On" : "Off" );
@@ -282,7 +282,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 					SetButtonCurrentChild( btn, btn.DomainData );
 			}
 
-			btn = _pane.ApplicationMenu.GetButton( btnLabel, "btnGoToFloatingEBL"+number+"Panel" );
+			btn = _pane.ApplicationMenu.GetButton( panelName, "btnGoToFloatingEBL"+number+"Panel" );
 			if (btn!=null)
 			{
 					btn.State = ButtonState.Active;
