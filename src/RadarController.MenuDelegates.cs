@@ -64,7 +64,7 @@ namespace Torrimex.Obdatra.Applications.Radar
                     new OfflineHandlingMultiChangedEventHandler(this.DoExpandTarget, true).EventHandler,
                     new OfflineHandlingMultiChangedEventHandler(this.DoTargetTrails, true).EventHandler,
                     new OfflineHandlingMultiChangedEventHandler(this.DoClearTrails, true).EventHandler,
-                    new OfflineHandlingMultiChangedEventHandler(this.DoInferenceRejection, true).EventHandler,
+                    new OfflineHandlingMultiChangedEventHandler(this.DoInterferenceRejection, true).EventHandler,
                     new OfflineHandlingMultiChangedEventHandler(this.DoRangeRings, true).EventHandler,
                     new OfflineHandlingMultiChangedEventHandler(this.DoEBLReference, true).EventHandler,
                     new OfflineHandlingMultiClickedEventHandler(this.DoHeadingMarkerHide, true).EventHandler, 

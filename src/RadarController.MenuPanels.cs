@@ -505,7 +505,7 @@ namespace Torrimex.Obdatra.Applications.Radar {
 
 		private void DoClearTrails(object sender, MultiChangedEventArgs e) {_TMng.ClearTrails();}
 
-		private void DoInferenceRejection(object sender, MultiChangedEventArgs e) {
+		private void DoInterferenceRejection(object sender, MultiChangedEventArgs e) {
 			switch (e.EventTemplate.DomainData) {
 				case "Off":
 					SharedModuleManager.RadarHandler.IR = (byte)IREnum.Off;
