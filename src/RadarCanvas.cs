@@ -193,7 +193,7 @@ namespace Torrimex.Obdatra.Applications.Radar
             InstrumentedRangeLookChanged(rh.IsRangeInsideActiveWindow);
 		}
 
-        private void CheckIfHeadingAndIsAvailable()
+        private void CheckIfHeadingIsAvailable()
         {
             VoyageHandler vh = SharedModuleManager.VoyageHandler;
 
@@ -758,7 +758,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 				// in order to make sure we always have the latest values for
 				// vessel position and azimuth before calling 
 				// RecalculateCenter
-				this.CheckIfHeadingAndIsAvailable();
+				this.CheckIfHeadingIsAvailable();
 				this.SetAzimuth();
 				this.Center = this.RecalculateCenter(); // scrolling
 				
@@ -1381,7 +1381,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 				{
 					_Settings.MotionMode = value;
 
-					this.CheckIfHeadingAndIsAvailable();
+					this.CheckIfHeadingIsAvailable();
 
 					if ((_Settings.MotionMode == MotionEnum.True) &&
 						(_Settings.PositionMode == PositionEnum.Offset))
@@ -1401,7 +1401,7 @@ namespace Torrimex.Obdatra.Applications.Radar
 				{
 					_Settings.Orientation = value;
 
-					this.CheckIfHeadingAndIsAvailable();
+					this.CheckIfHeadingIsAvailable();
 
                     if (_PPI != null && _Settings.EnableTargetTrail)
                     {
